@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class MoreGamesGUI : MonoBehaviour {
+
+    public GUISkin skin;
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    void OnGUI()
+    {
+        if (skin != null) //Check if the skin is attached
+        {
+            GUI.skin = skin;
+        }
+        else
+        {
+            Debug.Log("MainMenuGUI: GUI Skin object missing");
+        }
+
+//		++++++ Back Button
+        if (GUI.Button(new Rect(Screen.width / 2 - 70, Screen.height - 160, 140, 70), "Back"))
+        {
+            Application.LoadLevel("mainMenu");
+        }
+//		++++++
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[RequireComponent (typeof(OTSprite))]
+public class AVSpriteTextureAssign : MonoBehaviour
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[RequireComponent(typeof(AVAssetManager))]
+public class LoadLevelAfterDownload : MonoBehaviour
+{
+}

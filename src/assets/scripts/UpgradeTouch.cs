@@ -1,0 +1,42 @@
+using System;
+using UnityEngine;
+
+public class UpgradeTouch : MonoBehaviour
+{
+	private ObjectTouchListener touchListener;
+	public TextMesh priceTag;
+	private UpgradeMenuScript upgradeMenu;
+	
+	public int UpgradeIndex;
+	public UpgradeManager.Upgrade thisUpgrade;
+	
+	private OTSprite thisSprite;
+	
+	public ShopScript Parent;
+	
+	void Start()
+	{
+		touchListener = gameObject.AddComponent(typeof(ObjectTouchListener)) as ObjectTouchListener;
+		touchListener.OnTouch += OnTouch;
+	}
+	
+	void Update () 
+	{
+	
+	}
+	
+	void OnDestroy()
+	{
+		touchListener.OnTouch -= OnTouch;
+	}
+	
+	
+	void OnTouch(object sender, System.EventArgs e)
+	{
+		Parent.OpenMenu(UpgradeIndex);
+	}
+	
+	public void BuyUpgrade()
+	{
+	}
+}
