@@ -20,6 +20,7 @@ namespace Player
 			Engine.Output = output;
 			Engine.PrefsFile = prefsFile;
 			Engine.SceneBuilder = Scenes.Build;
+			Engine.HasScene = Scenes.Has;
 			Engine.Reset(seed);
 			Engine.SetScreen(width, height);
 		}

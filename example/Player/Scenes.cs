@@ -15,6 +15,13 @@ namespace Player
 
 		static readonly Dictionary<string, Action> s_List = new Dictionary<string, Action>
 		{
+			{ First, () => { MainCamera(); Script<PreloaderScript>("Preloader", s => { }); } },
+			{ "mainMenu", () => { MainCamera().AddComponent<CameraFade>(); Script<MainMenuScript>("MainMenu", s => s.m_MainMenuSkin = new GUISkin()); } },
+			{ "LevelLoader", () => { MainCamera(); Script<LevelLoaderScript>("LevelLoader", s => { }); } },
+			// Lost in the Ice: its levels are not in this repository, only the menus that load them.
+			{ "IceStageA", () => MainCamera() },
+			{ "cutscene", () => MainCamera() },
+			{ "construct", () => MainCamera() },
 			{ "moreGames", () => { MainCamera(); Script<MoreGamesGUI>("MoreGamesGUI", s => s.skin = new GUISkin()); } },
 			{ "instructions", () => { MainCamera(); Script<InstructionsGUI>("InstructionsGUI", s => s.skin = new GUISkin()); } },
 		};

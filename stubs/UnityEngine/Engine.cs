@@ -23,7 +23,7 @@ namespace UnityEngine.Hosting
 
 		// Set by the host.
 		public static TextWriter Output = Console.Out;
-		public static Func<string, bool> SceneBuilder;
+		public static Func<string, bool> SceneBuilder, HasScene;
 		public static string PrefsFile;
 		public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 		public static bool QuitRequested { get; internal set; }

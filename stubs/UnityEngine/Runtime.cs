@@ -78,8 +78,14 @@ namespace UnityEngine
 		// The level changes at the end of the frame.
 		public static void LoadLevel(string name) { Engine.s_PendingLevel = name; }
 
+		// A level that is not in the build gives no operation.
 		public static AsyncOperation LoadLevelAsync(string levelName)
 		{
+			if (Engine.HasScene == null || !Engine.HasScene(levelName))
+			{
+				Debug.LogError("Level '" + levelName + "' (-1) couldn't be loaded because it has not been added to the build settings.");
+				return null;
+			}
 			AsyncOperation op = new AsyncOperation { m_Frame = Engine.s_Frame };
 			Engine.s_PendingAsync = op;
 			Engine.s_PendingAsyncLevel = levelName;

@@ -13,7 +13,7 @@ namespace Game.Tests
 			{
 				Assert.Contains("== scene moreGames ==", play.Do("press More Games"));
 				Assert.Contains("== scene instructions ==", new Play("MainMenuGUI", play.Prefs).Do("press Instructions"));
-				Assert.Contains("Level 'IceStageA' (-1) couldn't be loaded", new Play("MainMenuGUI", play.Prefs).Do("press New Game"));
+				Assert.Contains("== scene IceStageA ==", new Play("MainMenuGUI", play.Prefs).Do("press New Game"));
 			}
 		}
 
@@ -26,7 +26,7 @@ namespace Game.Tests
 				File.WriteAllText(play.Prefs, "canContinue\tint\t1\n");
 				Play again = new Play("MainMenuGUI", play.Prefs);
 				Assert.Contains("Button \"Continue\"", again.Do("screen"));
-				Assert.Contains("Level 'construct' (-1)", again.Do("press Continue"));
+				Assert.Contains("== scene construct ==", again.Do("press Continue"));
 			}
 		}
 
@@ -38,7 +38,7 @@ namespace Game.Tests
 		public void BackLoadsTheMainMenu(string screen)
 		{
 			using (Play play = new Play(screen))
-				Assert.Contains("'mainMenu'", play.Do("press Back", "frames 2") + play.Output);
+				Assert.Contains("== scene mainMenu ==", play.Do("press Back"));
 		}
 
 		[Fact]
@@ -48,7 +48,7 @@ namespace Game.Tests
 			{
 				Assert.DoesNotContain("cutscene", play.Do("press Story Mode"));
 				Assert.Equal(0, PlayerPrefs.GetInt("CurrentStoryLevel", -1));
-				Assert.Contains("Level 'cutscene' (-1)", play.Do("frames 1"));
+				Assert.Contains("== scene cutscene ==", play.Do("frames 1"));
 				Assert.Equal("Texture \"\" at 480,320 (960x640)", play.Do("screen").Trim());
 			}
 		}
@@ -57,7 +57,7 @@ namespace Game.Tests
 		public void SurvivalModeLoadsTheConstructScene()
 		{
 			using (Play play = new Play("NewGameGUI"))
-				Assert.Contains("Level 'construct' (-1)", play.Do("press Survival Mode"));
+				Assert.Contains("== scene construct ==", play.Do("press Survival Mode"));
 		}
 	}
 }

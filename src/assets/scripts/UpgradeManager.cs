@@ -548,14 +548,12 @@ public class UpgradeManager
     }
 
 	public void UpdatePurchases(){
-		for (int i = 0; i < 9; i++)
+		foreach (Upgrade upgrade in Upgrades)
 		{
-			EquipmentManager.MeleeWeapons[i].Unlocked = Upgrades[i].Purchased;
-		}
-
-		for (int j = 0; j < 13; j++)
-		{
-			EquipmentManager.RangedWeapons[j].Unlocked = Upgrades[9+j].Purchased;
+			if (upgrade.Type == UpgradeType.WEAPON_MELEE)
+				EquipmentManager.MeleeWeapons[upgrade.UpgradeIndex].Unlocked = upgrade.Purchased;
+			if (upgrade.Type == UpgradeType.WEAPON_RANGE)
+				EquipmentManager.RangedWeapons[upgrade.UpgradeIndex].Unlocked = upgrade.Purchased;
 		}
 	}
 
