@@ -24,6 +24,7 @@ namespace UnityEngine.Hosting
 		// Set by the host.
 		public static TextWriter Output = Console.Out;
 		public static Func<string, bool> SceneBuilder, HasScene;
+		public static Dictionary<string, string> HostMap = new Dictionary<string, string>();
 		public static string PrefsFile;
 		public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 		public static bool QuitRequested { get; internal set; }
@@ -278,6 +279,7 @@ namespace UnityEngine.Hosting
 						case WaitForSeconds _: ready = !endOfFrame && s_Time >= c.m_ResumeAt; break;
 						case Coroutine inner: ready = !endOfFrame && inner.m_Done; break;
 						case AsyncOperation op: ready = !endOfFrame && op.isDone; break;
+						case WWW www: ready = !endOfFrame && www.isDone; break;
 						default: ready = !endOfFrame && c.m_YieldFrame < s_Frame; break;
 					}
 					if (ready) Advance(c, endOfFrame);

@@ -60,18 +60,24 @@ namespace UnityEngine
 		{
 			string key = file + "|" + type.FullName;
 			if (s_Cache.TryGetValue(key, out Object cached)) return cached;
-			string ext = Path.GetExtension(file).ToLowerInvariant();
-			string name = Path.GetFileNameWithoutExtension(file);
+			Object asset = Path.GetExtension(file).ToLowerInvariant() == ".prefab" ? Prefab(file) : FromBytes(Path.GetFileName(file), File.ReadAllBytes(file));
+			if (asset == null || !type.IsInstanceOfType(asset)) return null;
+			asset.name = Path.GetFileNameWithoutExtension(file);
+			s_Cache[key] = asset;
+			return asset;
+		}
+
+		// An asset from a file's name and contents.
+		internal static Object FromBytes(string fileName, byte[] data)
+		{
+			string ext = Path.GetExtension(fileName).ToLowerInvariant();
 			Object asset = null;
-			if (s_Data.Contains(ext)) asset = new TextAsset(File.ReadAllText(file));
-			else if (ext == ".prefab") asset = Prefab(file);
-			else if (ext == ".png") asset = BlankTexture(File.ReadAllBytes(file));
+			if (s_Data.Contains(ext)) asset = new TextAsset(System.Text.Encoding.UTF8.GetString(data));
+			else if (ext == ".png") asset = BlankTexture(data);
 			else if (ext == ".ttf") asset = new Font();
 			else if (ext == ".wav") asset = new AudioClip();
 			else if (ext == ".mat") asset = new Material(Shader.Find("Diffuse"));
-			if (asset == null || !type.IsInstanceOfType(asset)) return null;
-			asset.name = name;
-			s_Cache[key] = asset;
+			if (asset != null) asset.name = Path.GetFileNameWithoutExtension(fileName);
 			return asset;
 		}
 

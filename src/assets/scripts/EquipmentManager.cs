@@ -5,6 +5,7 @@ public class EquipmentManager
     public enum WeaponEffect
 	{
 		Bullet,
+		None = Bullet,
 		Bazooka,
 		Dynamite,
 		Lightning,

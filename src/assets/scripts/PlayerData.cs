@@ -15,6 +15,7 @@ public static class PlayerData
 	public const int StoryHardModeMoneyDecrease = 2;
 	public const float StoryHardModeSpawnTimeDecrease = 0.5f;
 	public const int AmmoPerPurchase = 50;
+	public const int StartingThrownAmmo = 20;
 
 	// Runtime only
 	public static bool DrawingInAppPurchases = false;
@@ -94,7 +95,8 @@ public static class PlayerData
 		StoryBeserkSouls = PlayerPrefs.GetInt("StoryBeserkSouls", 0);
 		for (int i = 0; i < StoryAmmo.Length; i++)
 		{
-			StoryAmmo[i] = PlayerPrefs.GetInt("StoryAmmo" + i, 0);
+			// The throwing knives and axes come with some to start
+			StoryAmmo[i] = PlayerPrefs.GetInt("StoryAmmo" + i, (i <= 1) ? StartingThrownAmmo : 0);
 		}
 		OnslaughtLevel = PlayerPrefs.GetInt("OnslaughtLevel", -1);
 		OnslaughtHealth = PlayerPrefs.GetFloat("OnslaughtHealth", GetMaxHealth());

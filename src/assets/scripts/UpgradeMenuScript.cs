@@ -116,7 +116,7 @@ public class UpgradeMenuScript : MonoBehaviour
 		PlayerData.ShopWindowOpen = true;
 		m_CurrentUpgrade = upgrade;
 		
-		if (m_CurrentUpgrade.thisUpgrade.Purchased == true && m_CurrentUpgrade.thisUpgrade.Type == UpgradeManager.Upgrade.e_UpgradeType.SNOW_FORM)
+		if (m_CurrentUpgrade.thisUpgrade.Purchased == true)
 		{
 			menuBuyButton.visible = false;
 			menuEquipButton.visible = true;

@@ -170,6 +170,11 @@ public class JAnimation : MonoBehaviour
 	}
 	
 	
+	protected void SetFrameBounds(int start, int end)
+	{
+		SetFrameBounds(start, end, true);
+	}
+
 	protected void SetFrameBounds(int start, int end, bool immediate)
 	{
 		if (start > end)

@@ -439,7 +439,7 @@ public class PlayerAttackController : SpriteCharController
 		if(CanAttack()==false)
 			return false;
 		// Check enough ammo
-		if(PlayerData.WeaponAmmo <= 0)
+		if(GetAmmoCount() <= 0)
 		{
 			return false;
 		}

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+[ RequireComponent( typeof ( ParticleEmitter ) ) ]
+public class CoinParticleScript : MonoBehaviour
+{
+	static CoinParticleScript Instance;
+	ParticleEmitter m_Emitter;
+
+	public static void Emit( Vector2 position )
+	{
+		if( !QualityManager.CanUse( 2 ) )
+			return;
+
+		if( Instance != null )
+			Instance.EmitParticles( position );
+	}
+
+	// SETUP
+	void Awake()
+	{
+		Instance = this;
+	}
+
+	void Start()
+	{
+		m_Emitter = GetComponent<ParticleEmitter>();
+	}
+
+	void EmitParticles( Vector2 position )
+	{
+		if( m_Emitter != null )
+		{
+			m_Emitter.transform.position = new Vector3( position.x, position.y, 0 );
+			m_Emitter.Emit( 5 );
+		}
+	}
+
+	void OnDestroy()
+	{
+		Instance = null;
+	}
+}
