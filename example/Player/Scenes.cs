@@ -26,6 +26,11 @@ namespace Player
 			{ "instructions", () => { MainCamera(); Script<InstructionsGUI>("InstructionsGUI", s => s.skin = new GUISkin()); } },
 		};
 
+		static Scenes()
+		{
+			foreach (LevelData.Level level in LevelData.StoryModeLevels) s_List[level.levelFileName] = Level;
+		}
+
 		public static bool Has(string name) { return s_List.ContainsKey(name); }
 
 		public static bool Build(string name)
@@ -67,6 +72,74 @@ namespace Player
 			go.tag = "MainCamera";
 			go.AddComponent<Camera>();
 			return go;
+		}
+
+		// The shared layout of the ordinary levels: camera, atlases and effect animations, ground, particles,
+		// the player and enemy generators, the pause screen, a hiding point and the level exit.
+		static void Level()
+		{
+			GameObject camera = MainCamera();
+			camera.AddComponent<CameraFade>();
+			camera.AddComponent<OTView>();
+			OTSpriteAtlasCocos2D character = Atlas("character_SpriteSheet", "character_SpriteSheet");
+			OTSpriteAtlasCocos2D enemies = Atlas(EnemyAnimations.EnemyAtlasName, "enemy_SpriteSheet");
+			OTSpriteAtlasCocos2D effects = Atlas("effect_SpriteSheet", "effect_SpriteSheet");
+			OTSpriteAtlasCocos2D explosion = Atlas("effect_Explosion", "effect_Explosion");
+			Atlas("effect_Swipe", "effect_Swipe");
+			string[] animations = { "effect_BloodSplatter", "effect_JetpackFlame", "enemy_Shock", "effect_Electricity", "effect_Flamethrower", "effect_Icebeam", "effect_Sunbeam", "effect_Lightning", "effect_DigHole" };
+			for (int i = 0; i < animations.Length; i++)
+				Script<OTAnimation>(animations[i], a => a.framesets = new[] { new OTAnimationFrameset { name = a.name, container = effects, startFrame = 2 + i * 2, endFrame = 3 + i * 2 } });
+
+			GameObject ground = new GameObject("Ground");
+			ground.tag = "Ground";
+			ground.transform.position = new Vector3(0, -250, 0);
+			ground.AddComponent<BoxCollider>().size = new Vector3(100000, 200, 1);
+			foreach (Type particles in new[] { typeof(BloodParticleScript), typeof(CoinParticleScript), typeof(IceParticleScript), typeof(SnowParticleScript), typeof(ZombieBurningScript) })
+				new GameObject(particles.Name).AddComponent(particles);
+
+			GameObject gibs = Engine.Template("GibSpray");
+			gibs.AddComponent<ParticleEmitter>();
+			gibs.AddComponent<GibsSpray>();
+			GameObject digHole = Engine.Template("DigHole");
+			digHole.AddComponent<OTAnimatingSprite>().animation = OT.AnimationByName("effect_DigHole");
+
+			Script<PlayerGenerator>("PlayerGenerator", p =>
+			{
+				p.transform.position = new Vector3(0, -50, 0);
+				p.Container = character;
+				p.MuzzleFlashContainer = explosion;
+				p.XmlAnimation = Resources.Load("player_Animation", typeof(TextAsset)) as TextAsset;
+				p.GibPrefab = gibs;
+			});
+			Script<EnemyGenerator>("EnemyGenerator", e =>
+			{
+				e.Container = enemies;
+				e.DigHoleAnimationProto = digHole;
+				e.GibPrefab = gibs;
+				e.XmlAnimation = Resources.Load("enemy_Animation", typeof(TextAsset)) as TextAsset;
+				e.Framesets = new[]
+				{
+					Frameset("Idle", 0, 8), Frameset("Walking", 9, 17), Frameset("Attacking", 18, 26), Frameset("Shoot", 27, 29),
+					Frameset("Throw", 30, 35), Frameset("Fists", 36, 39), Frameset("Hit", 40, 44), Frameset("Dying", 45, 53), Frameset("Parachute", 54, 57)
+				};
+			});
+			Script<PauseScreen>("PauseScreen", s => s.guiSkin = new GUISkin());
+			Script<HidingPointScript>("HidingPoint", h => { h.transform.position = new Vector3(900, -50, 0); h.transform.localScale = new Vector3(150, 200, 1); });
+			Script<LevelExitScript>("LevelExit", x => { x.transform.position = new Vector3(3000, 0, 0); x.transform.localScale = new Vector3(200, 640, 1); });
+		}
+
+		static OTSpriteAtlasCocos2D Atlas(string name, string data)
+		{
+			return Script<OTSpriteAtlasCocos2D>(name, a =>
+			{
+				a.texture = Resources.Load(data, typeof(Texture2D)) as Texture2D;
+				a.atlasDataFile = Resources.Load(data + "Data", typeof(TextAsset)) as TextAsset;
+			});
+		}
+
+		static FlashAnimation.FlashFrameset Frameset(string name, int start, int end)
+		{
+			return new FlashAnimation.FlashFrameset { Name = name, StartFrame = start, EndFrame = end, BaseFPS = 16 };
 		}
 
 		static T Script<T>(string name, Action<T> inspector) where T : Component

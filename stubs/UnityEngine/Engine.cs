@@ -46,6 +46,14 @@ namespace UnityEngine.Hosting
 			PlayerPrefs.Load();
 		}
 
+		// A prefab: an object kept out of the scene, for the scene's inspector values to hand to Instantiate.
+		public static GameObject Template(string name)
+		{
+			s_BuildingTemplate = true;
+			try { return new GameObject(name); }
+			finally { s_BuildingTemplate = false; }
+		}
+
 		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
 
 		public static Touch MakeTouch(int fingerId, Vector2 position, Vector2 delta, TouchPhase phase)

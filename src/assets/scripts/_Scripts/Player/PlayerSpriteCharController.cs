@@ -29,6 +29,12 @@ public class PlayerSpriteCharController : PlayerAttackController
 		PLAYER = this;
 	}
 
+	// PlayerGenerator hands the player its container and controller after adding it
+	void Start()
+	{
+		Initialize();
+	}
+
 	void OnDestroy()
 	{
 		if (PLAYER == this)
