@@ -32,6 +32,7 @@ namespace UnityEngine.Hosting
 		// Everything back to a fresh player: no objects, time 0, no input, prefs reloaded from PrefsFile.
 		public static void Reset(int seed)
 		{
+			foreach (GameObject go in s_Objects.ToArray()) DestroyNow(go);
 			s_Objects.Clear(); s_Scripts.Clear(); s_DestroyQueue.Clear(); Physics.s_Touching.Clear();
 			s_Frame = 0; s_Time = 0; s_PendingLevel = null; s_PendingAsync = null; s_PendingAsyncLevel = null;
 			QuitRequested = false;
