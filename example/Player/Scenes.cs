@@ -81,6 +81,7 @@ namespace Player
 			GameObject camera = MainCamera();
 			camera.AddComponent<CameraFade>();
 			camera.AddComponent<OTView>();
+			camera.AddComponent<PauseScreen>().guiSkin = new GUISkin();
 			OTSpriteAtlasCocos2D character = Atlas("character_SpriteSheet", "character_SpriteSheet");
 			OTSpriteAtlasCocos2D enemies = Atlas(EnemyAnimations.EnemyAtlasName, "enemy_SpriteSheet");
 			OTSpriteAtlasCocos2D effects = Atlas("effect_SpriteSheet", "effect_SpriteSheet");
@@ -123,7 +124,6 @@ namespace Player
 					Frameset("Throw", 30, 35), Frameset("Fists", 36, 39), Frameset("Hit", 40, 44), Frameset("Dying", 45, 53), Frameset("Parachute", 54, 57)
 				};
 			});
-			Script<PauseScreen>("PauseScreen", s => s.guiSkin = new GUISkin());
 			Script<HidingPointScript>("HidingPoint", h => { h.transform.position = new Vector3(900, -50, 0); h.transform.localScale = new Vector3(150, 200, 1); });
 			Script<LevelExitScript>("LevelExit", x => { x.transform.position = new Vector3(3000, 0, 0); x.transform.localScale = new Vector3(200, 640, 1); });
 		}

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Player;
 using Xunit;
 
@@ -16,6 +17,9 @@ namespace Game.Tests
 
 		public Play(string scene, string prefs = null, int width = 960, int height = 640)
 		{
+			// A new start: no touch left over from the test before
+			typeof(TouchInputManager).GetField("sm_MouseDown", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			((System.Collections.IList)typeof(TouchInputManager).GetField("sm_TouchBegins", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 			Prefs = prefs ?? Path.Combine(Path.GetTempPath(), "vinny-test-" + Guid.NewGuid().ToString("N") + ".txt");
 			Host = new Host(m_Out, Prefs, 1, width, height);
 			Host.Start(scene);

@@ -83,5 +83,94 @@ namespace Game.Tests
 				Assert.False(Player.IsBeserk);
 			}
 		}
+
+		[Fact]
+		public void TouchingAHidingPointHidesThePlayerAndConfusesTheEnemies()
+		{
+			using (Play play = Level())
+			{
+				play.Do("hold " + MoveRight + " 60", "frames 1");
+				Vector3 point = Camera.main.WorldToScreenPoint(Object.FindObjectOfType(typeof(HidingPointScript)) is HidingPointScript h ? h.transform.position : Vector3.zero);
+				play.Do("tap " + point.x + " " + point.y, "frames 60");
+				Assert.True(Player.IsHiding());
+				foreach (EnemyBehaviour enemy in Object.FindObjectsOfType(typeof(EnemyBehaviour)))
+					Assert.NotEqual(EnemyBehaviour.BehaviourPattern.AttackPlayer, enemy.Pattern);
+			}
+		}
+
+		static Collider EnemyArm()
+		{
+			EnemyDamager damager = Object.FindObjectOfType(typeof(EnemyDamager)) as EnemyDamager;
+			return damager.GetComponent<BoxCollider>();
+		}
+
+		[Fact]
+		public void AnEnemyHitHurtsAndDeathSpendsALifeAndShowsTheDeathMenu()
+		{
+			using (Play play = Level())
+			{
+				play.Do("frames 60");
+				float health = Player.Health;
+				Player.OnTriggerEnter(EnemyArm());
+				Assert.True(Player.Health < health);
+				Assert.Equal(Player.Health, PlayerData.StoryHealth);
+
+				int lives = PlayerData.StoryLives;
+				Player.Health = 1;
+				play.Do("frames 10");
+				Player.OnTriggerEnter(EnemyArm());
+				string menu = play.Do("frames 2", "screen");
+				Assert.Equal(lives - 1, PlayerData.StoryLives);
+				foreach (string button in new[] { "Retry", "Shop", "Main Menu" })
+					Assert.Contains("Button \"" + button + "\"", menu);
+				Assert.Contains("== scene LevelLoader ==", play.Do("press Retry"));
+			}
+		}
+
+		[Fact]
+		public void WithNoLivesLeftItIsGameOverAndATouchGoesToTheMainMenu()
+		{
+			using (Play play = Level())
+			{
+				play.Do("frames 60");
+				PlayerData.StoryLives = 0;
+				Player.Health = 1;
+				Player.OnTriggerEnter(EnemyArm());
+				play.Do("frames 120");
+				Assert.Equal(-1, PlayerData.StoryLevel);
+				Assert.Contains("Touch to continue", play.Do("screen"));
+				Assert.Contains("== scene mainMenu ==", play.Do("tap 480 320", "frames 5"));
+			}
+		}
+
+		[Fact]
+		public void PauseStopsTheGameAndContinueResumesAtFullSpeed()
+		{
+			using (Play play = Level())
+			{
+				play.Do("press controls_Pause", "frames 1");
+				Assert.Equal(0f, Time.timeScale);
+				play.Do("press Continue");
+				Assert.Equal(1f, Time.timeScale);
+				play.Do("press controls_Pause", "frames 1");
+				Assert.Contains("== scene LevelLoader ==", play.Do("press Main Menu"));
+			}
+		}
+
+		[Fact]
+		public void ReachingTheExitEndsTheLevelAndSavesTheNextOne()
+		{
+			using (Play play = Level())
+			{
+				PlayerData.StoryLevel = 0;
+				Player.transform.position = new Vector3(2950, -50, 0);
+				play.Do("frames 200");
+				Assert.True(Player.HasLevelFinished());
+				Assert.Equal(1, PlayerPrefs.GetInt("StoryLevel", -1));
+				string tally = play.Do("screen");
+				Assert.Contains("Completed Ice Stage 1", tally);
+				Assert.Contains("== scene LevelLoader ==", play.Do("press Next"));
+			}
+		}
 	}
 }
