@@ -45,10 +45,12 @@ namespace Player
 			}
 		}
 
-		void Touch(float x, float y, TouchPhase phase)
+		void Touch(float x, float y, TouchPhase phase) { Touch(x, y, phase, new Vector2()); }
+
+		void Touch(float x, float y, TouchPhase phase, Vector2 delta)
 		{
 			Vector3 p = new Vector3(x, y, 0);
-			Touch t = Engine.MakeTouch(0, new Vector2(x, y), new Vector2(), phase);
+			Touch t = Engine.MakeTouch(0, new Vector2(x, y), delta, phase);
 			Engine.SetInput(new[] { t }, p, phase != TouchPhase.Ended, phase == TouchPhase.Began, phase == TouchPhase.Ended, new KeyCode[0]);
 			Engine.Step(FrameTime);
 			Engine.SetInput(new Touch[0], p, false, false, false, new KeyCode[0]);
@@ -64,6 +66,15 @@ namespace Player
 
 		public void Tap(float x, float y) { Hold(x, y, 1); }
 
+		// A finger put down at X,Y and moved by DX,DY over N frames, then lifted.
+		public void Drag(float x, float y, float dx, float dy, int frames)
+		{
+			Touch(x, y, TouchPhase.Began);
+			Vector2 step = new Vector2(dx / frames, dy / frames);
+			for (int i = 1; i <= frames && !Quit; i++) Touch(x + step.x * i, y + step.y * i, TouchPhase.Moved, step);
+			if (!Quit) Touch(x + dx, y + dy, TouchPhase.Ended);
+		}
+
 		// Runs one typed command; false once the game has quit.
 		public bool Run(string line)
 		{
@@ -77,18 +88,19 @@ namespace Player
 					case "frames": Frames(int.Parse(words[1])); break;
 					case "tap": Tap(F(words[1]), F(words[2])); break;
 					case "hold": Hold(F(words[1]), F(words[2]), int.Parse(words[3])); break;
+					case "drag": Drag(F(words[1]), F(words[2]), F(words[3]), F(words[4]), int.Parse(words[5])); break;
 					case "press": Press(rest); break;
 					case "key": Key(words.Skip(1)); break;
 					case "screen": foreach (string s in Screen()) m_Out.WriteLine(s); break;
 					case "scene": Scene(); break;
 					case "prefs": foreach (KeyValuePair<string, object> p in Engine.Prefs.OrderBy(p => p.Key, StringComparer.Ordinal)) m_Out.WriteLine(p.Key + " = " + Convert.ToString(p.Value, CultureInfo.InvariantCulture)); break;
 					case "quit": PlayerPrefs.Save(); m_Out.WriteLine("== quit =="); return false;
-					default: m_Out.WriteLine("unknown command: " + words[0] + " (frames N, tap X Y, hold X Y N, press TEXT, key NAME, screen, scene, prefs, quit)"); break;
+					default: m_Out.WriteLine("unknown command: " + words[0] + " (frames N, tap X Y, hold X Y N, drag X Y DX DY N, press TEXT, key NAME, screen, scene, prefs, quit)"); break;
 				}
 			}
 			catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
 			{
-				m_Out.WriteLine("usage: frames N | tap X Y | hold X Y N | press TEXT | key NAME | screen | scene | prefs | quit");
+				m_Out.WriteLine("usage: frames N | tap X Y | hold X Y N | drag X Y DX DY N | press TEXT | key NAME | screen | scene | prefs | quit");
 			}
 			if (Quit) PlayerPrefs.Save();
 			return !Quit;

@@ -336,11 +336,14 @@ namespace UnityEngine.Hosting
 			return clone;
 		}
 
+		// What Unity's serializer keeps: every field of the engine's own components; of a script, the
+		// public and [SerializeField] fields of serializable types. The rest starts as a new script's does.
 		static void CopyFields(Component src, Component dst, Dictionary<object, object> map)
 		{
 			for (Type t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
+					if (t.Assembly != typeof(Engine).Assembly && !Serializer.Serialized(f)) continue;
 					object v = f.GetValue(src);
 					if (v != null && map.TryGetValue(v, out object mapped)) v = mapped;
 					f.SetValue(dst, v);
@@ -353,13 +356,21 @@ namespace UnityEngine.Hosting
 	{
 		internal static void SetDefaults(object target) { SetDefaults(target, 0); }
 
+		internal static bool Serialized(FieldInfo f)
+		{
+			if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) return false;
+			Type t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+			if (t.IsGenericType) return t.GetGenericTypeDefinition() == typeof(List<>);
+			return !t.IsInterface && !typeof(Delegate).IsAssignableFrom(t);
+		}
+
 		static void SetDefaults(object target, int depth)
 		{
 			if (depth > 3) return;
 			for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+					if (!Serialized(f)) continue;
 					if (f.GetValue(target) != null) continue;
 					Type ft = f.FieldType;
 					object value = null;
