@@ -47,7 +47,7 @@ namespace Player
 			Engine.Output.WriteLine("== scene " + name + " ==");
 		}
 
-		// An empty scene with a camera and one script, for screens that no code loads.
+		// An empty scene with the game's camera (with CameraFade) and one script, for screens that no code loads.
 		public static bool BuildScript(string className)
 		{
 			Type type = typeof(Scenes).Assembly.GetReferencedAssemblies()
@@ -59,7 +59,7 @@ namespace Player
 				return false;
 			}
 			Begin(type.Name);
-			MainCamera();
+			MainCamera().AddComponent<CameraFade>();
 			Component script = new GameObject(type.Name).AddComponent(type);
 			foreach (FieldInfo f in type.GetFields().Where(f => f.FieldType == typeof(GUISkin)))
 				f.SetValue(script, new GUISkin());

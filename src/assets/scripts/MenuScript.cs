@@ -330,7 +330,7 @@ public class MenuScript : MonoBehaviour
 		};
 		
 		// Set variables for scroll bars
-		m_DisplayStoryModeContinue = (PlayerData.StoryLevel == -1 ? false : true);
+		m_DisplayStoryModeContinue = (PlayerData.StoryLevel < 0 ? false : true);
 		m_DisplayOnslaughtContinue = (PlayerData.OnslaughtLevel == -1 ? false : true);
 
         skin.verticalScrollbarThumb.fixedWidth = 44 * (Screen.width / 960f);
