@@ -120,13 +120,13 @@ public class OTSpriteAtlasCocos2D : OTContainer
 
 public class OTSprite : MonoBehaviour
 {
-	bool m_Collidable;
+	bool m_Collidable, m_Sized;
+	int m_FrameIndex;
+	OTContainer m_Container;
 	public bool visible = true;
 	public bool flipHorizontal;
-	public int frameIndex;
 	public Color tintColor = Color.white;
 	public float alpha = 1f;
-	public OTContainer spriteContainer;
 	public string materialReference = "transparent";
 	public Vector2 pivotPoint;
 	public float collisionSize = 1f;
@@ -139,6 +139,25 @@ public class OTSprite : MonoBehaviour
 	{
 		get { return m_Material ?? (m_Material = new Material(Shader.Find(materialReference))); }
 		set { m_Material = value; }
+	}
+
+	// Until a size is given, a sprite takes the size of its container's frame.
+	public int frameIndex
+	{
+		get { return m_FrameIndex; }
+		set { m_FrameIndex = value; FitFrame(); }
+	}
+
+	public OTContainer spriteContainer
+	{
+		get { return m_Container; }
+		set { m_Container = value; FitFrame(); }
+	}
+
+	void FitFrame()
+	{
+		if (!m_Sized && m_Container != null && m_FrameIndex >= 0 && m_FrameIndex < m_Container.frameCount)
+			transform.localScale = new Vector3(m_Container.GetFrame(m_FrameIndex).size.x, m_Container.GetFrame(m_FrameIndex).size.y, 1);
 	}
 
 	// Orthello places a sprite in world x/y; its depth is z, its size the transform's scale.
@@ -157,7 +176,7 @@ public class OTSprite : MonoBehaviour
 	public Vector2 size
 	{
 		get { return transform.localScale; }
-		set { transform.localScale = new Vector3(value.x, value.y, 1); }
+		set { m_Sized = true; transform.localScale = new Vector3(value.x, value.y, 1); }
 	}
 
 	public float rotation
