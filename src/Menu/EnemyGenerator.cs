@@ -806,8 +806,8 @@ public class EnemyGenerator : MonoBehaviour {
         enemyChar.damage = stats.damage;
         enemyChar.MoneyValue = stats.money;
         enemyChar.MinimumPosition = -50;
-        enemyChar.Initialize();
         enemyChar.GibPrefab = GibPrefab;
+        enemyChar.Initialize();
 
         // Setup EnemyBehaviour & atach to object:
         EnemyBehaviour enemyBehaviour = enemy.AddComponent(typeof(EnemyBehaviour)) as EnemyBehaviour;
