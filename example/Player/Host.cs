@@ -30,6 +30,8 @@ namespace Player
 		// A scene of the host's list, or the name of one script class: a camera and that script alone.
 		public bool Start(string scene)
 		{
+			// Any scene but the first is entered with the saved game loaded, as the loading screen does
+			if (scene != Scenes.First) PlayerData.LoadData();
 			bool started = Scenes.Has(scene) ? Engine.LoadScene(scene) : Scenes.BuildScript(scene);
 			if (started) Frames(1);
 			return started;
@@ -162,7 +164,7 @@ namespace Player
 			foreach (GameObject go in Engine.Objects)
 			{
 				if (!go.active) continue;
-				foreach (Component c in Engine.ComponentsOf(go))
+				foreach (Component c in Engine.ComponentsOf(go).ToArray())
 				{
 					Vector3 p = go.transform.position;
 					if (c is GUITexture t && t.enabled && (object)t.texture != null)
@@ -172,6 +174,13 @@ namespace Player
 					}
 					else if (c is GUIText g && g.enabled)
 						all.Add(new Shown { Kind = "GUIText", Text = g.text, X = p.x * w + g.pixelOffset.x, Y = p.y * h + g.pixelOffset.y });
+					else if ((c is TextMesh || c is ObjectTouchListener) && Camera.main != null)
+					{
+						// World-space text, and what listens for touches, where the camera shows them
+						Vector3 s = Camera.main.WorldToScreenPoint(p);
+						if (s.x >= 0 && s.x < w && s.y >= 0 && s.y < h)
+							all.Add(new Shown { Kind = c is TextMesh ? "TextMesh" : "Touchable", Text = c is TextMesh t3 ? t3.text : go.name, X = s.x, Y = s.y });
+					}
 				}
 			}
 			return all;

@@ -28,7 +28,8 @@ namespace Player
 
 		static Scenes()
 		{
-			foreach (LevelData.Level level in LevelData.StoryModeLevels) s_List[level.levelFileName] = Level;
+			foreach (LevelData.Level level in LevelData.StoryModeLevels) s_List[level.levelFileName] = () => Level(new Vector3(0, -50, 0));
+			s_List["ShopScreen"] = Shop;
 		}
 
 		public static bool Has(string name) { return s_List.ContainsKey(name); }
@@ -75,8 +76,9 @@ namespace Player
 		}
 
 		// The shared layout of the ordinary levels: camera, atlases and effect animations, ground, particles,
-		// the player and enemy generators, the pause screen, a hiding point and the level exit.
-		static void Level()
+		// the player and enemy generators, the pause screen, a hiding point and the level exit. A scene of
+		// its own (the shop) puts its objects and an exit where the enemies, hiding point and exit would be.
+		static void Level(Vector3 start, Action scene = null)
 		{
 			GameObject camera = MainCamera();
 			camera.AddComponent<CameraFade>();
@@ -93,7 +95,7 @@ namespace Player
 
 			GameObject ground = new GameObject("Ground");
 			ground.tag = "Ground";
-			ground.transform.position = new Vector3(0, -250, 0);
+			ground.transform.position = new Vector3(0, start.y - 200, 0);
 			ground.AddComponent<BoxCollider>().size = new Vector3(100000, 200, 1);
 			foreach (Type particles in new[] { typeof(BloodParticleScript), typeof(CoinParticleScript), typeof(IceParticleScript), typeof(SnowParticleScript), typeof(ZombieBurningScript) })
 				new GameObject(particles.Name).AddComponent(particles);
@@ -104,14 +106,21 @@ namespace Player
 			GameObject digHole = Engine.Template("DigHole");
 			digHole.AddComponent<OTAnimatingSprite>().animation = OT.AnimationByName("effect_DigHole");
 
+			if (scene != null)
+			{
+				scene();
+				Script<LevelExitScript>("LevelExit", x => { x.transform.position = new Vector3(-10000, 0, 0); x.transform.localScale = new Vector3(200, 640, 1); });
+			}
 			Script<PlayerGenerator>("PlayerGenerator", p =>
 			{
-				p.transform.position = new Vector3(0, -50, 0);
+				p.transform.position = start;
 				p.Container = character;
 				p.MuzzleFlashContainer = explosion;
 				p.XmlAnimation = Resources.Load("player_Animation", typeof(TextAsset)) as TextAsset;
 				p.GibPrefab = gibs;
 			});
+			if (scene != null)
+				return;
 			Script<EnemyGenerator>("EnemyGenerator", e =>
 			{
 				e.Container = enemies;
@@ -126,6 +135,22 @@ namespace Player
 			});
 			Script<HidingPointScript>("HidingPoint", h => { h.transform.position = new Vector3(900, -50, 0); h.transform.localScale = new Vector3(150, 200, 1); });
 			Script<LevelExitScript>("LevelExit", x => { x.transform.position = new Vector3(3000, 0, 0); x.transform.localScale = new Vector3(200, 640, 1); });
+		}
+
+		// The shop: the level layout with the player, ten shelves of upgrades and the coin store.
+		static void Shop()
+		{
+			Level(new Vector3(-300, -200, 0), () =>
+			{
+				Script<ShopScript>("Shop", s =>
+				{
+					s.numStands = 10;
+					s.FadeTime = 1.0f;
+					s.ShopPropsAtlas = Atlas("ShopProps", "shop_Props");
+					s.ShopItemsAtlas = Atlas("ShopItems", "shop_Items");
+				});
+				Script<InAppPurchaseMenu>("InAppPurchaseMenu", s => { });
+			});
 		}
 
 		static OTSpriteAtlasCocos2D Atlas(string name, string data)

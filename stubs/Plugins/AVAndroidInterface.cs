@@ -27,10 +27,10 @@ public static class AVAndroidInterface
 		s_Requested = sku;
 	}
 
-	// The store answers in a later frame, to the handler of the product asked for.
+	// The store answers a moment later, to the handler of the product asked for.
 	public static IEnumerator WaitOnPurchaseResult()
 	{
-		yield return null;
+		yield return new WaitForSeconds(0.5f);
 		string sku = s_Requested;
 		s_Requested = null;
 		int product = System.Array.IndexOf(s_Products, sku);

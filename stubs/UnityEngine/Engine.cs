@@ -41,7 +41,7 @@ namespace UnityEngine.Hosting
 			Physics.s_Ignored.Clear();
 			Input.Set(new Touch[0], new Vector3(), false, false, false, new KeyCode[0]);
 			Screen.width = 960; Screen.height = 640;
-			GUI.s_Records.Clear(); GUI.s_Current.Clear();
+			GUI.s_Records.Clear(); GUI.s_Current.Clear(); GUI.s_Down = null;
 			Resources.s_Cache.Clear();
 			UnityEngine.Random.s_Random = new System.Random(seed);
 			PlayerPrefs.Load();

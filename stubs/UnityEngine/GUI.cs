@@ -23,6 +23,7 @@ namespace UnityEngine
 		internal static List<Record> s_Records = new List<Record>();
 		internal static List<Record> s_Current = new List<Record>();
 		static Vector2? s_Click, s_Press;
+		internal static Vector2? s_Down;
 		internal static Stack<GUILayout.Area> s_Areas = new Stack<GUILayout.Area>();
 
 		public static int depth { get; set; }
@@ -36,9 +37,11 @@ namespace UnityEngine
 			foreach (Touch t in Input.touches)
 			{
 				Vector2 p = new Vector2(t.position.x, Screen.height - t.position.y);
+				if (t.phase == TouchPhase.Began) s_Down = p;
 				if (t.phase == TouchPhase.Ended) s_Click = p; else s_Press = p;
 			}
 			Vector2 mouse = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
+			if (Input.GetMouseButtonDown(0)) s_Down = mouse;
 			if (Input.MouseUp) s_Click = mouse;
 			else if (Input.GetMouseButton(0)) s_Press = mouse;
 		}
@@ -63,9 +66,10 @@ namespace UnityEngine
 			return r;
 		}
 
+		// As in Unity, a button is clicked when the press both went down and came up inside it.
 		internal static bool Clicked(Rect r)
 		{
-			if (s_Click == null || !r.Contains(s_Click.Value)) return false;
+			if (s_Click == null || !r.Contains(s_Click.Value) || s_Down == null || !r.Contains(s_Down.Value)) return false;
 			s_Click = null;
 			return true;
 		}

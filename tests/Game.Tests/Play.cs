@@ -17,14 +17,13 @@ namespace Game.Tests
 
 		public Play(string scene, string prefs = null, int width = 960, int height = 640)
 		{
-			// A new start: no touch or quality left over from the test before
+			// A new start: no touch, quality or purchase left over from the test before
+			UpgradeManager.Manager = new UpgradeManager();
 			typeof(QualityManager).GetField("m_DeviceQuality", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, QualityManager.HIGH);
 			typeof(TouchInputManager).GetField("sm_MouseDown", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			((System.Collections.IList)typeof(TouchInputManager).GetField("sm_TouchBegins", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 			Prefs = prefs ?? Path.Combine(Path.GetTempPath(), "vinny-test-" + Guid.NewGuid().ToString("N") + ".txt");
 			Host = new Host(m_Out, Prefs, 1, width, height);
-			// The saved game, as the level loader reads it before every scene
-			PlayerData.LoadData();
 			Host.Start(scene);
 		}
 

@@ -204,6 +204,11 @@ public class PlayerSpriteCharController : PlayerAttackController
 
 		m_HasLevelFinished = true;
 		SetIdle();
+		if (Application.loadedLevelName == "ShopScreen")
+		{
+			LeaveShop();
+			return;
+		}
 		if (PlayerData.StoryMode)
 		{
 			PlayerData.StoryHealth = Health;
@@ -229,6 +234,18 @@ public class PlayerSpriteCharController : PlayerAttackController
 		{
 			m_PauseScreen.EndLevel();
 		}
+	}
+
+	// Out of the shop: back to the main menu when it was opened from there, else on to the next level
+	private void LeaveShop()
+	{
+		PlayerData.SaveData();
+		if (PlayerData.ShopReturnFlag || (PlayerData.StoryMode && PlayerData.StoryLevel < 0))
+			LevelLoaderScript.LoadLevel("mainMenu");
+		else if (PlayerData.StoryMode)
+			LevelLoaderScript.LoadLevel(LevelData.StoryModeLevels[PlayerData.StoryLevel].levelFileName);
+		else
+			LevelLoaderScript.LoadLevel(LevelData.OnslaughtModeLevels[PlayerData.OnslaughtLevel % LevelData.OnslaughtModeLevels.Length].levelFileName);
 	}
 
 	public bool HasLevelFinished()
