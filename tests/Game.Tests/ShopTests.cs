@@ -135,3 +135,45 @@ namespace Game.Tests
 		}
 	}
 }
+
+namespace Game.Tests
+{
+	// The older upgrade pop-up over the shop's shelves, with the sprites and texts its inspector gives it.
+	public class UpgradeMenuTests
+	{
+		[Fact]
+		public void ThePopUpShowsBuyOrEquipAndItsBuyBuysAsTheShopDoes()
+		{
+			using (Play seed = new Play("HighScoresGUI"))
+			{
+				PlayerData.Monies = 5000;
+				PlayerData.SaveData();
+				Play shop = new Play("ShopScreen", seed.Prefs);
+				UpgradeMenuScript menu = new GameObject("Upgrade Menu").AddComponent<UpgradeMenuScript>();
+				foreach (System.Reflection.FieldInfo f in typeof(UpgradeMenuScript).GetFields())
+				{
+					if (f.FieldType == typeof(TextMesh)) f.SetValue(menu, new GameObject(f.Name).AddComponent<TextMesh>());
+					if (f.FieldType == typeof(OTSprite)) f.SetValue(menu, OT.CreateObject(OTObjectType.Sprite).GetComponent<OTSprite>());
+				}
+				menu.menuBuyButton.position = new Vector2(Camera.main.transform.position.x - 100, 250);
+				menu.menuCancelButton.position = new Vector2(Camera.main.transform.position.x + 100, 250);
+				menu.menuBuyButton.size = menu.menuCancelButton.size = new Vector2(80, 80);
+				shop.Do("frames 40");
+				UpgradeTouch sword = System.Array.Find(Object.FindObjectsOfType(typeof(UpgradeTouch)) as UpgradeTouch[], u => u.UpgradeIndex == 1);
+
+				menu.ShowMenu(sword);
+				Assert.True(menu.menuBuyButton.visible);
+				shop.Do("tap 380 570", "frames 1");
+				Assert.False(menu.menuOpen);
+				Assert.True(UpgradeManager.Manager.Upgrades[1].Purchased);
+				Assert.Equal(3000, PlayerData.Monies);
+
+				shop.Do("press Cancel Button", "frames 10");
+				menu.ShowMenu(sword);
+				Assert.True(menu.menuEquipButton.visible);
+				shop.Do("tap 580 570", "frames 1");
+				Assert.False(menu.menuOpen);
+			}
+		}
+	}
+}

@@ -18,6 +18,7 @@ public class UpgradeTouch : MonoBehaviour
 	{
 		touchListener = gameObject.AddComponent(typeof(ObjectTouchListener)) as ObjectTouchListener;
 		touchListener.OnTouch += OnTouch;
+		thisUpgrade = UpgradeManager.Manager.Upgrades[UpgradeIndex];
 	}
 	
 	void Update () 
@@ -38,5 +39,8 @@ public class UpgradeTouch : MonoBehaviour
 	
 	public void BuyUpgrade()
 	{
+		// Bought as the shop buys it: through its window for this upgrade
+		Parent.OpenMenu(UpgradeIndex);
+		Parent.BuyPress(this, EventArgs.Empty);
 	}
 }
