@@ -21,6 +21,12 @@ namespace Player
 			Engine.PrefsFile = prefsFile;
 			Engine.SceneBuilder = Scenes.Build;
 			Engine.HasScene = Scenes.Has;
+			// VINNY_ASSET_HOST (host:port) stands in for the download hosts the code names
+			string assets = Environment.GetEnvironmentVariable("VINNY_ASSET_HOST");
+			Engine.HostMap.Clear();
+			if (!string.IsNullOrEmpty(assets))
+				foreach (string named in new[] { "downloads.example", "assets.example", "www.studio.example" })
+					Engine.HostMap[named] = assets;
 			Engine.Reset(seed);
 			Engine.SetScreen(width, height);
 		}

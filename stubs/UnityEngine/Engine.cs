@@ -288,7 +288,7 @@ namespace UnityEngine.Hosting
 						case WaitForSeconds _: ready = !endOfFrame && s_Time >= c.m_ResumeAt; break;
 						case Coroutine inner: ready = !endOfFrame && inner.m_Done; break;
 						case AsyncOperation op: ready = !endOfFrame && op.isDone; break;
-						case WWW www: ready = !endOfFrame && www.isDone; break;
+						case WWW www: ready = !endOfFrame && www.WaitDone(); break;
 						default: ready = !endOfFrame && c.m_YieldFrame < s_Frame; break;
 					}
 					if (ready) Advance(c, endOfFrame);

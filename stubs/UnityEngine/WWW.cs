@@ -29,6 +29,13 @@ namespace UnityEngine
 
 		public bool isDone { get { return m_Fetch.IsCompleted; } }
 
+		// The player's frames run faster than the network: a coroutine waiting on the download holds its frame until it is done.
+		internal bool WaitDone()
+		{
+			try { m_Fetch.Wait(); } catch (AggregateException) { }
+			return true;
+		}
+
 		public string error
 		{
 			get { return m_Fetch.IsFaulted ? m_Fetch.Exception.GetBaseException().Message : null; }
@@ -38,7 +45,12 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (!m_Fetch.IsCompleted || m_Fetch.IsFaulted) return null;
+				if (!m_Fetch.IsCompleted) return null;
+				if (m_Fetch.IsFaulted)
+				{
+					Debug.LogError("You are trying to load data from a www stream which had the following error when downloading.\n" + error);
+					return null;
+				}
 				return m_Bundle ?? (m_Bundle = AssetBundle.Read(m_Fetch.Result));
 			}
 		}
