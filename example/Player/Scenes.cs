@@ -30,6 +30,17 @@ namespace Player
 		{
 			foreach (LevelData.Level level in LevelData.StoryModeLevels) s_List[level.levelFileName] = () => Level(new Vector3(0, -50, 0));
 			s_List["ShopScreen"] = Shop;
+			s_List["IceLevelD"] = () => Level(new Vector3(0, -50, 0), Surf, true);
+			s_List["BerlinLevelA"] = () => Level(new Vector3(0, -50, 0), Parachute, true);
+			s_List["IntroScene"] = () => Level(new Vector3(0, -50, 0), Intro, true);
+			// The story's cutscene cards, each in its own scene
+			Card<IceLevelCutscene>("IceLevelFMV");
+			Card<BaseLevelCutsceneA>("BaseLevelFMVA");
+			Card<BaseLevelCutscene>("BaseLevelFMV");
+			Card<CarrierLevelCutscene>("CarrierLevelFMV");
+			Card<BerlinCutscene>("BerlinLevelFMVA");
+			Card<ParachuteCutscene>("BerlinLevelFMVB");
+			Card<JetpackCutscene>("JetpackLevelFMV");
 		}
 
 		public static bool Has(string name) { return s_List.ContainsKey(name); }
@@ -78,7 +89,60 @@ namespace Player
 		// The shared layout of the ordinary levels: camera, atlases and effect animations, ground, particles,
 		// the player and enemy generators, the pause screen, a hiding point and the level exit. A scene of
 		// its own (the shop) puts its objects and an exit where the enemies, hiding point and exit would be.
-		static void Level(Vector3 start, Action scene = null)
+		static void Card<T>(string scene) where T : CutsceneScript
+		{
+			s_List[scene] = () => Level(new Vector3(0, -50, 0), () => Script<T>(typeof(T).Name, c => c.transform.position = new Vector3(-400, -50, -200)));
+		}
+
+		// The surf level: the slopes, backgrounds and trees that SurfController scrolls around the player.
+		static void Surf()
+		{
+			Script<SurfController>("Surf", s =>
+			{
+				s.SlopeA = Sprite("SlopeA"); s.SlopeB = Sprite("SlopeB");
+				s.BackgroundA = Sprite("BackgroundA"); s.BackgroundB = Sprite("BackgroundB");
+				s.MidgroundA = Sprite("MidgroundA"); s.MidgroundB = Sprite("MidgroundB");
+				s.Trees = new[] { Sprite("Tree"), Sprite("Tree"), Sprite("Tree"), Sprite("Tree"), Sprite("Tree") };
+			});
+		}
+
+		// The parachute level: clouds of the effect sheet rising past the falling player.
+		static void Parachute()
+		{
+			Script<ParachuteController>("Parachute", p =>
+			{
+				p.Foreground = Sprite("Foreground");
+				p.CloudContainer = OT.ContainerByName("effect_SpriteSheet") as OTSpriteAtlasCocos2D;
+				p.NumClouds = 6;
+				p.generator = UnityEngine.Object.FindObjectOfType(typeof(EnemyGenerator)) as EnemyGenerator;
+			});
+		}
+
+		// The intro: the ice crack, the fist and the skull, and the particles it emits.
+		static void Intro()
+		{
+			EnemyGenerator generator = UnityEngine.Object.FindObjectOfType(typeof(EnemyGenerator)) as EnemyGenerator;
+			generator.Spawning = false;
+			Script<IntroCutscene>("Intro", i =>
+			{
+				i.SpawnGenerator = generator;
+				i.m_IceCrackSprite = Sprite("IceCrack");
+				i.m_IceFistSprite = Sprite("IceFist");
+				i.m_IceSkullSprite = Sprite("IceSkull");
+				i.m_IceParticles = new GameObject("Ice Particles").AddComponent<ParticleEmitter>();
+				i.m_GlowParticles = new GameObject("Glow Particles").AddComponent<ParticleEmitter>();
+			});
+		}
+
+		static OTSprite Sprite(string name)
+		{
+			OTSprite sprite = OT.CreateObject(OTObjectType.Sprite).GetComponent<OTSprite>();
+			sprite.name = name;
+			sprite.size = new Vector2(128, 128);
+			return sprite;
+		}
+
+		static void Level(Vector3 start, Action scene = null, bool withEnemies = false)
 		{
 			GameObject camera = MainCamera();
 			camera.AddComponent<CameraFade>();
@@ -106,20 +170,22 @@ namespace Player
 			GameObject digHole = Engine.Template("DigHole");
 			digHole.AddComponent<OTAnimatingSprite>().animation = OT.AnimationByName("effect_DigHole");
 
-			if (scene != null)
+			if (scene != null && !withEnemies)
 			{
 				scene();
 				Script<LevelExitScript>("LevelExit", x => { x.transform.position = new Vector3(-10000, 0, 0); x.transform.localScale = new Vector3(200, 640, 1); });
 			}
+			// The camera (and with it Orthello's view) rides on the object that becomes the player
 			Script<PlayerGenerator>("PlayerGenerator", p =>
 			{
 				p.transform.position = start;
+				camera.transform.parent = p.transform;
 				p.Container = character;
 				p.MuzzleFlashContainer = explosion;
 				p.XmlAnimation = Resources.Load("player_Animation", typeof(TextAsset)) as TextAsset;
 				p.GibPrefab = gibs;
 			});
-			if (scene != null)
+			if (scene != null && !withEnemies)
 				return;
 			Script<EnemyGenerator>("EnemyGenerator", e =>
 			{
@@ -133,6 +199,7 @@ namespace Player
 					Frameset("Throw", 30, 35), Frameset("Fists", 36, 39), Frameset("Hit", 40, 44), Frameset("Dying", 45, 53), Frameset("Parachute", 54, 57)
 				};
 			});
+			if (scene != null) scene();
 			Script<HidingPointScript>("HidingPoint", h => { h.transform.position = new Vector3(900, -50, 0); h.transform.localScale = new Vector3(150, 200, 1); });
 			Script<LevelExitScript>("LevelExit", x => { x.transform.position = new Vector3(3000, 0, 0); x.transform.localScale = new Vector3(200, 640, 1); });
 		}

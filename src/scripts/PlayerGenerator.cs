@@ -227,6 +227,7 @@ public class PlayerGenerator : MonoBehaviour
 			player.MinimumPosition = -50;
 
 		// Generate on screen controls
+		player.m_IsCutscene = m_IsCutscene;
 		PlayerControls playerControls = gameObject.AddComponent(typeof(PlayerControls)) as PlayerControls;
 		if(!m_IsCutscene)
 		{
@@ -381,7 +382,6 @@ public class PlayerGenerator : MonoBehaviour
 			}
 
 			playerControls.GuiTextureParent = GUITextureParentObject;
-			player.m_IsCutscene = m_IsCutscene;
 		}
 	}
 	GUITexture CreateGUIObject(Rect pixelInset, Vector3 position, string texture)

@@ -279,6 +279,7 @@ public class IntroCutscene : MonoBehaviour
 	{
 		if( GUI.Button( new Rect( Screen.width - m_ButtonWidth - 2f, 2f, m_ButtonWidth, m_ButtonHeight ), "Skip", m_ButtonStyle ) )
 		{
+			enabled = false;
 			FadeLevelFinished();
 		}
 	}

@@ -1206,11 +1206,6 @@ public class SpriteCharController : CharacterAnimator
 
 	public void UpdateCameraPosition()
 	{
-		Camera camera = Camera.main;
-		if (camera != null)
-		{
-			camera.transform.position = new Vector3(Mathf.Max(m_Transform.position.x, minBoundsX), camera.transform.position.y, camera.transform.position.z);
-		}
 	}
 
 	public bool IsFacingLeft()

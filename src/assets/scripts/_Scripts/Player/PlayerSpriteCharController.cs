@@ -96,7 +96,6 @@ public class PlayerSpriteCharController : PlayerAttackController
 		UpdatePowerFistEffect();
 		UpdateBulletCasingEmitterPosition();
 		UpdateBeserk();
-		UpdateCameraPosition();
 
 		if (!m_HasLevelFinished && !m_HasDied)
 		{
@@ -204,9 +203,9 @@ public class PlayerSpriteCharController : PlayerAttackController
 
 		m_HasLevelFinished = true;
 		SetIdle();
-		if (Application.loadedLevelName == "ShopScreen")
+		if (Application.loadedLevelName == "ShopScreen" || m_IsCutscene)
 		{
-			LeaveShop();
+			GoToNextLevel();
 			return;
 		}
 		if (PlayerData.StoryMode)
@@ -236,8 +235,8 @@ public class PlayerSpriteCharController : PlayerAttackController
 		}
 	}
 
-	// Out of the shop: back to the main menu when it was opened from there, else on to the next level
-	private void LeaveShop()
+	// Out of the shop or a cutscene: back to the main menu when the shop was opened from there, else on to the next level
+	private void GoToNextLevel()
 	{
 		PlayerData.SaveData();
 		if (PlayerData.ShopReturnFlag || (PlayerData.StoryMode && PlayerData.StoryLevel < 0))
