@@ -33,6 +33,8 @@ namespace Player
 			s_List["IceLevelD"] = () => Level(new Vector3(0, -50, 0), Surf, true);
 			s_List["BerlinLevelA"] = () => Level(new Vector3(0, -50, 0), Parachute, true);
 			s_List["IntroScene"] = () => Level(new Vector3(0, -50, 0), Intro, true);
+			s_List["BaseLevelE"] = () => Level(new Vector3(0, -50, 0), Robot, true);
+			s_List["JetpackLevelB"] = () => Level(new Vector3(0, -50, 0), Gruber, true);
 			// The story's cutscene cards, each in its own scene
 			Card<IceLevelCutscene>("IceLevelFMV");
 			Card<BaseLevelCutsceneA>("BaseLevelFMVA");
@@ -131,6 +133,31 @@ namespace Player
 				i.m_IceSkullSprite = Sprite("IceSkull");
 				i.m_IceParticles = new GameObject("Ice Particles").AddComponent<ParticleEmitter>();
 				i.m_GlowParticles = new GameObject("Glow Particles").AddComponent<ParticleEmitter>();
+			});
+		}
+
+		// The bosses: a JAnimation of their own atlas and animation XML, and a collider to be hit on.
+		static void Robot()
+		{
+			Script<RobotBoss>("RobotBoss", r =>
+			{
+				r.transform.position = new Vector3(700, 247, -50);
+				r.m_Container = Atlas("RobotBoss", "robot_Boss");
+				r.m_AnimationXML = Resources.Load("robot_Animation", typeof(TextAsset)) as TextAsset;
+				r.DustEmitter = new GameObject("Dust").AddComponent<ParticleEmitter>();
+				r.gameObject.AddComponent<BoxCollider>().size = new Vector3(300, 500, 1);
+			});
+		}
+
+		static void Gruber()
+		{
+			Script<GruberBoss>("GruberBoss", g =>
+			{
+				g.m_Container = Atlas("GruberBoss", "gruber_Boss");
+				g.m_AnimationXML = Resources.Load("gruber_Animation", typeof(TextAsset)) as TextAsset;
+				g.MissileSprite = Sprite("Missile");
+				g.MissileSprite.collidable = true;
+				g.gameObject.AddComponent<BoxCollider>().size = new Vector3(300, 300, 1);
 			});
 		}
 

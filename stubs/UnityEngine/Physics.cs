@@ -86,6 +86,7 @@ namespace UnityEngine
 	{
 		internal static HashSet<(int, int)> s_Ignored = new HashSet<(int, int)>();
 		internal static HashSet<(Collider, Collider)> s_Touching = new HashSet<(Collider, Collider)>();
+		static List<(Collider, Collider)> s_TouchingOrder = new List<(Collider, Collider)>();
 
 		public static Vector3 gravity { get { return new Vector3(0, -9.81f, 0); } }
 
@@ -108,7 +109,8 @@ namespace UnityEngine
 			List<Collider> colliders = new List<Collider>();
 			foreach (Component c in Engine.LiveComponents(typeof(Collider)))
 				if (((Collider)c).enabled) colliders.Add((Collider)c);
-			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+			// In the order found, so that every run of the same frames gives the same messages
+			List<(Collider, Collider)> found = new List<(Collider, Collider)>();
 			for (int i = 0; i < colliders.Count; i++)
 			{
 				Rect a = colliders[i].Box();
@@ -118,22 +120,24 @@ namespace UnityEngine
 					if (ci.gameObject == cj.gameObject) continue;
 					int l1 = ci.gameObject.layer, l2 = cj.gameObject.layer;
 					if (s_Ignored.Contains((Math.Min(l1, l2), Math.Max(l1, l2)))) continue;
-					if (Overlap(a, cj.Box())) now.Add((ci, cj));
+					if (Overlap(a, cj.Box())) found.Add((ci, cj));
 				}
 			}
-			foreach ((Collider, Collider) pair in now)
+			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>(found);
+			foreach ((Collider, Collider) pair in found)
 			{
 				string message = s_Touching.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter";
 				Tell(pair.Item1, pair.Item2, message);
 				Tell(pair.Item2, pair.Item1, message);
 			}
-			foreach ((Collider, Collider) pair in s_Touching)
+			foreach ((Collider, Collider) pair in s_TouchingOrder)
 				if (!now.Contains(pair) && pair.Item1 && pair.Item2)
 				{
 					Tell(pair.Item1, pair.Item2, "OnTriggerExit");
 					Tell(pair.Item2, pair.Item1, "OnTriggerExit");
 				}
 			s_Touching = now;
+			s_TouchingOrder = found;
 		}
 
 		static void Tell(Collider self, Collider other, string message)

@@ -17,8 +17,9 @@ namespace Game.Tests
 
 		public Play(string scene, string prefs = null, int width = 960, int height = 640)
 		{
-			// A new start: no touch, quality, purchase or achievement left over from the test before
+			// A new start: no touch, quality, purchase, setting or achievement left over from the test before
 			UpgradeManager.Manager = new UpgradeManager();
+			SettingsData.SetBasicSetting(SettingsData.BasicSettings.Med);
 			foreach (FieldInfo f in typeof(AVAchievementManager).GetFields(BindingFlags.Public | BindingFlags.Static))
 				if (f.GetValue(null) is AVAchievementManager.Achievement a) a.gotInSession = false;
 			typeof(QualityManager).GetField("m_DeviceQuality", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, QualityManager.HIGH);

@@ -94,7 +94,7 @@ namespace Game.Tests
 				Assert.True(PlayerSpriteCharController.PLAYER.IsBound);
 				Assert.NotEmpty(System.Array.FindAll(Object.FindObjectsOfType(typeof(EnemySpriteCharController)) as EnemySpriteCharController[], e => !e.IsAvailable));
 				Assert.False(PlayerSpriteCharController.PLAYER.HasLevelFinished());
-				for (int i = 0; i < seconds + 20 && !PlayerSpriteCharController.PLAYER.HasLevelFinished(); i++)
+				for (int i = 0; i < seconds + 60 && !PlayerSpriteCharController.PLAYER.HasLevelFinished(); i++)
 				{
 					KillAll();
 					PlayerSpriteCharController.PLAYER.Health = 1000;
