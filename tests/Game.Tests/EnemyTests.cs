@@ -83,6 +83,37 @@ namespace Game.Tests
 			}
 		}
 
+		// Frames from the kill until the enemy is back in the pool.
+		static int Death(Play play, EnemySpriteCharController enemy)
+		{
+			enemy.TakeDamage(100000);
+			int frames = 0;
+			for (; frames < 600 && !enemy.IsAvailable; frames += 5) play.Do("frames 5");
+			return frames;
+		}
+
+		[Theory]
+		[InlineData(SettingsData.BasicSettings.Low, 0, 60)]
+		[InlineData(SettingsData.BasicSettings.Med, 90, 300)]
+		[InlineData(SettingsData.BasicSettings.High, 600, 600)]
+		public void ABodyVanishesFadesOrStaysAsTheSettingSaysOnEveryLife(SettingsData.BasicSettings bodies, int least, int most)
+		{
+			using (Play play = new Play("IceLevelA"))
+			{
+				SettingsData.PersistantBodies = bodies;
+				play.Do("frames 40");
+				EnemyGenerator generator = Object.FindObjectOfType(typeof(EnemyGenerator)) as EnemyGenerator;
+				generator.Spawning = false;
+				// The pool was made before the setting; a pooled enemy's next life takes it
+				for (int life = 0; life < 2; life++)
+				{
+					EnemySpriteCharController enemy = generator.SpawnCutsceneEnemy(new Vector3(Player.transform.position.x + 300, -50, -200), EnemyData.EnemyType.Soldier);
+					int frames = Death(play, enemy);
+					if (life == 1) Assert.InRange(frames, least, most);
+				}
+			}
+		}
+
 		[Fact]
 		public void ASurvivalWaveSpawnsAndFinishingItSavesTheNextWave()
 		{

@@ -81,23 +81,7 @@ public class EnemySpriteCharController : SpriteCharController
 
 		FindFramesets();
 
-		switch (SettingsData.PersistantBodies)
-		{
-			case SettingsData.BasicSettings.Low:
-			    alphaFade = 0;
-			    deathTimer = 0;
-				break;
-			case SettingsData.BasicSettings.Med:
-			    alphaFade = 1;
-			    alphaDecrement = 1;
-			    deathTimer = 3;
-				break;
-			case SettingsData.BasicSettings.High:
-                DestroyOnDeath = false;
-                break;
-			default:
-				break;
-		}
+		ApplyPersistantBodies();
 
 		// create the melee collider
 		m_MeleeFistCollider = rightArmSprite.gameObject.GetComponent<BoxCollider>();
@@ -902,6 +886,7 @@ public class EnemySpriteCharController : SpriteCharController
 		alphaFade = 0.0f;
 		deathTimer = 0.0f;
 		alphaDecrement = 0.5f;
+		ApplyPersistantBodies();
 		HasBeenHit = false;
 		IsShocked = false;
 		m_IsHiding = false;
@@ -954,6 +939,28 @@ public class EnemySpriteCharController : SpriteCharController
 		Unfreeze();
 	}
 	#endregion ResetLogic
+
+	// Whether a body vanishes, fades after a while or stays: on every life of a pooled enemy
+	private void ApplyPersistantBodies()
+	{
+		switch (SettingsData.PersistantBodies)
+		{
+			case SettingsData.BasicSettings.Low:
+			    alphaFade = 0;
+			    deathTimer = 0;
+				break;
+			case SettingsData.BasicSettings.Med:
+			    alphaFade = 1;
+			    alphaDecrement = 1;
+			    deathTimer = 3;
+				break;
+			case SettingsData.BasicSettings.High:
+                DestroyOnDeath = false;
+                break;
+			default:
+				break;
+		}
+	}
 
 	private void DestroyEnemyObject()
 	{
