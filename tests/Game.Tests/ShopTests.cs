@@ -83,6 +83,10 @@ namespace Game.Tests
 				UpgradeManager.Manager.Upgrades[1].Purchased = true;
 				Buy(shop, 1);
 				Assert.Equal(2, PlayerData.EquippedMeleeWeapon);
+				UpgradeManager.Manager.Upgrades[25].Purchased = true;
+				Buy(shop, 25);  // Chainmail
+				Assert.Equal(0, PlayerData.EquippedBodyArmour);
+				Assert.False(PlayerData.DrawingInAppPurchases);
 				Assert.Equal(0, PlayerData.Monies);
 				Buy(shop, 2);
 				Assert.True(PlayerData.DrawingInAppPurchases);

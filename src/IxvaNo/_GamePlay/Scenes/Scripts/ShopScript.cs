@@ -538,7 +538,7 @@ public class ShopScript : MonoBehaviour
 
               
 
-                if (PlayerData.Monies < m_UpgradeSelected.Price)
+                if (!m_UpgradeSelected.Purchased && PlayerData.Monies < m_UpgradeSelected.Price)
                 {
                     m_PlayerControls.SelectInApp();
                     return;
@@ -551,7 +551,7 @@ public class ShopScript : MonoBehaviour
 
               
 
-                if (PlayerData.Monies < m_UpgradeSelected.Price)
+                if (!m_UpgradeSelected.Purchased && PlayerData.Monies < m_UpgradeSelected.Price)
                 {
                     m_PlayerControls.SelectInApp();
                     return;
