@@ -91,6 +91,13 @@ namespace Game.Tests
 				Buy(shop, 2);
 				Assert.True(PlayerData.DrawingInAppPurchases);
 			}
+			using (Play shop = Shop(4000))
+			{
+				Buy(shop, 36);  // a life for 3,000, then the next costs 6,000
+				Buy(shop, 36);
+				Assert.Equal(1, PlayerData.LivesBought);
+				Assert.True(PlayerData.DrawingInAppPurchases);
+			}
 		}
 
 		[Fact]

@@ -635,7 +635,7 @@ public class ShopScript : MonoBehaviour
 
             case UpgradeManager.UpgradeType.STAT_HORN:
 
-                if (PlayerData.Monies < m_UpgradeSelected.Price)
+                if (PlayerData.Monies < m_UpgradeSelected.Price * (PlayerData.HornsBought + 1))
                 {
                     m_PlayerControls.SelectInApp();
                     return;
@@ -663,7 +663,7 @@ public class ShopScript : MonoBehaviour
                 break;
             case UpgradeManager.UpgradeType.STAT_LIFE:
 
-                if (PlayerData.Monies < m_UpgradeSelected.Price)
+                if (PlayerData.Monies < m_UpgradeSelected.Price * (PlayerData.LivesBought + 1))
                 {
                     m_PlayerControls.SelectInApp();
                     return;
