@@ -134,14 +134,11 @@ namespace UnityEngine
 
 		public static void DeleteAll() { s_Values.Clear(); }
 		public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { s_Values.Remove(key); }
 		public static void SetInt(string key, int value) { s_Values[key] = value; }
 		public static void SetFloat(string key, float value) { s_Values[key] = value; }
-		public static void SetString(string key, string value) { s_Values[key] = value; }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return s_Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
 		public static float GetFloat(string key, float defaultValue) { return s_Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-		public static string GetString(string key, string defaultValue) { return s_Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 	}
 
 	public static class Debug
