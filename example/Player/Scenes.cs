@@ -41,7 +41,7 @@ namespace Player
 			Card<BaseLevelCutscene>("BaseLevelFMV");
 			Card<CarrierLevelCutscene>("CarrierLevelFMV");
 			Card<BerlinCutscene>("BerlinLevelFMVA");
-			Card<ParachuteCutscene>("BerlinLevelFMVB");
+			Card<ParachuteCutscene>("BerlinLevelFMVB", 0);
 			Card<JetpackCutscene>("JetpackLevelFMV");
 		}
 
@@ -91,9 +91,11 @@ namespace Player
 		// The shared layout of the ordinary levels: camera, atlases and effect animations, ground, particles,
 		// the player and enemy generators, the pause screen, a hiding point and the level exit. A scene of
 		// its own (the shop) puts its objects and an exit where the enemies, hiding point and exit would be.
-		static void Card<T>(string scene) where T : CutsceneScript
+		// A card stands ahead of the player who walks right from x 0 (the parachute card: where he lands);
+		// its script moves the level exit onto itself.
+		static void Card<T>(string scene, float x = 1000) where T : CutsceneScript
 		{
-			s_List[scene] = () => Level(new Vector3(0, -50, 0), () => Script<T>(typeof(T).Name, c => c.transform.position = new Vector3(-400, -50, -200)));
+			s_List[scene] = () => Level(new Vector3(0, -50, 0), () => Script<T>(typeof(T).Name, c => c.transform.position = new Vector3(x, -50, -200)));
 		}
 
 		// The surf level: the slopes, backgrounds and trees that SurfController scrolls around the player.
@@ -114,6 +116,7 @@ namespace Player
 			Script<ParachuteController>("Parachute", p =>
 			{
 				p.Foreground = Sprite("Foreground");
+				p.Foreground.transform.position = new Vector3(0, -250, 0);
 				p.CloudContainer = OT.ContainerByName("effect_SpriteSheet") as OTSpriteAtlasCocos2D;
 				p.NumClouds = 6;
 				p.generator = UnityEngine.Object.FindObjectOfType(typeof(EnemyGenerator)) as EnemyGenerator;
@@ -157,6 +160,7 @@ namespace Player
 				g.m_AnimationXML = Resources.Load("gruber_Animation", typeof(TextAsset)) as TextAsset;
 				g.MissileSprite = Sprite("Missile");
 				g.MissileSprite.collidable = true;
+				g.MissileSprite.position = new Vector2(-10000, -10000);
 				g.gameObject.AddComponent<BoxCollider>().size = new Vector3(300, 300, 1);
 			});
 		}
@@ -168,6 +172,9 @@ namespace Player
 			sprite.size = new Vector2(128, 128);
 			return sprite;
 		}
+
+		// The level exit of a scene whose own script moves it (the cards, the shop, the scripted levels)
+		const float OutOfReach = -1000000;
 
 		static void Level(Vector3 start, Action scene = null, bool withEnemies = false)
 		{
@@ -200,7 +207,7 @@ namespace Player
 			if (scene != null && !withEnemies)
 			{
 				scene();
-				Script<LevelExitScript>("LevelExit", x => { x.transform.position = new Vector3(-10000, 0, 0); x.transform.localScale = new Vector3(200, 640, 1); });
+				Script<LevelExitScript>("LevelExit", x => { x.transform.position = new Vector3(OutOfReach, 0, 0); x.transform.localScale = new Vector3(200, 640, 1); });
 			}
 			// The camera (and with it Orthello's view) rides on the object that becomes the player
 			Script<PlayerGenerator>("PlayerGenerator", p =>
@@ -228,7 +235,7 @@ namespace Player
 			});
 			if (scene != null) scene();
 			Script<HidingPointScript>("HidingPoint", h => { h.transform.position = new Vector3(900, -50, 0); h.transform.localScale = new Vector3(150, 200, 1); });
-			Script<LevelExitScript>("LevelExit", x => { x.transform.position = new Vector3(3000, 0, 0); x.transform.localScale = new Vector3(200, 640, 1); });
+			Script<LevelExitScript>("LevelExit", x => { x.transform.position = new Vector3(scene == null ? 3000 : OutOfReach, 0, 0); x.transform.localScale = new Vector3(200, 640, 1); });
 		}
 
 		// The shop: the level layout with the player, ten shelves of upgrades and the coin store.

@@ -41,9 +41,10 @@ namespace Game.Tests
 				for (int i = 0; i < 60; i++)
 				{
 					Player.Health = 1000000;
-					play.Do("frames 10");
+					play.Do("hold 278 83 10");
 					seen.Add(robot.behaviour);
 				}
+				Assert.False(Player.HasLevelFinished());
 				foreach (RobotBoss.BossBehaviour b in new[] { RobotBoss.BossBehaviour.IDLE, RobotBoss.BossBehaviour.FLYING, RobotBoss.BossBehaviour.DROPPING, RobotBoss.BossBehaviour.FIRE_A })
 					Assert.Contains(b, seen);
 
@@ -83,9 +84,10 @@ namespace Game.Tests
 				for (int i = 0; i < 60; i++)
 				{
 					Player.Health = 1000000;
-					play.Do("frames 10");
+					play.Do("hold 278 83 10");
 					missileMoved |= gruber.MissileSprite.position.x != missileX;
 				}
+				Assert.False(Player.HasLevelFinished());
 				Assert.True(missileMoved);
 				Assert.True(Player.IsJetpack);
 
@@ -105,6 +107,8 @@ namespace Game.Tests
 				string ending = "";
 				for (int i = 0; i < 100 && !ending.Contains("The End ?..."); i++) ending = play.Do("frames 10", "screen");
 				Assert.Contains("The End of Grubber", ending);
+				Assert.DoesNotContain("== scene", play.Do("frames 60"));
+				Assert.False(Player.HasLevelFinished());
 				Assert.Contains("== scene mainMenu ==", play.Do("tap 480 320", "frames 300"));
 				Assert.Equal(-2, PlayerPrefs.GetInt("StoryLevel", 0));
 				Assert.DoesNotContain("Continue", play.Do("press Story", "frames 1", "screen"));

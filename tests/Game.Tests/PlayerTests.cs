@@ -105,7 +105,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AnEnemyHitHurtsAndDeathSpendsALifeAndShowsTheDeathMenu()
+		public void AnEnemyHitHurtsAndDeathSpendsALifeAndRetryStartsAtFullHealth()
 		{
 			using (Play play = Level())
 			{
@@ -123,7 +123,9 @@ namespace Game.Tests
 				Assert.Equal(lives - 1, PlayerData.StoryLives);
 				foreach (string button in new[] { "Retry", "Shop", "Main Menu" })
 					Assert.Contains("Button \"" + button + "\"", menu);
-				Assert.Contains("== scene LevelLoader ==", play.Do("press Retry"));
+				Assert.Contains("== scene IceLevelA ==", play.Do("press Retry", "frames 200"));
+				Assert.Equal(PlayerData.GetMaxHealth(), Player.Health);
+				Assert.Equal(lives - 1, PlayerData.StoryLives);
 			}
 		}
 

@@ -15,14 +15,21 @@ namespace Game.Tests
 			return new Play(scene, seed.Prefs);
 		}
 
-		[Fact]
-		public void ACutsceneCardFadesInThenATapSendsThePlayerOffIntoTheNextLevel()
+		[Theory]
+		[InlineData("IceLevelFMV", "The White Chariot")]
+		[InlineData("BaseLevelFMVA", "The Metal Cave")]
+		[InlineData("BaseLevelFMV", "The Bird Of Steel")]
+		[InlineData("CarrierLevelFMV", "The Descent from Heaven")]
+		[InlineData("BerlinLevelFMVA", "The Catacombs of Death")]
+		[InlineData("BerlinLevelFMVB", "The City of Death")]
+		[InlineData("JetpackLevelFMV", "Flight of the Valkyries")]
+		public void ACutsceneCardFadesInThenATapSendsThePlayerOffIntoTheNextLevel(string scene, string title)
 		{
-			using (Play card = Story("IceLevelFMV", 1))
+			using (Play card = Story(scene, 1))
 			{
 				Assert.DoesNotContain("Press to Continue", card.Do("frames 30", "screen"));
 				string shown = card.Do("frames 250", "screen");
-				Assert.Contains("Label \"The White Chariot\"", shown);
+				Assert.Contains("Label \"" + title + "\"", shown);
 				Assert.Contains("Press to Continue...", shown);
 				string next = card.Do("tap 480 320", "frames 300");
 				Assert.Contains("== scene LevelLoader ==", next);
@@ -84,7 +91,7 @@ namespace Game.Tests
 		[Theory]
 		[InlineData("IceLevelD", 87)]
 		[InlineData("BerlinLevelA", 100)]
-		public void TheSurfAndParachuteLevelsHoldThePlayerSendEnemiesAndEndAfterTheirTime(string scene, int seconds)
+		public void TheSurfAndParachuteLevelsHoldThePlayerSendEnemiesAndEndAfterTheirTimeNotByWalking(string scene, int seconds)
 		{
 			using (Play level = Story(scene, 3))
 			{
@@ -94,13 +101,15 @@ namespace Game.Tests
 				Assert.True(PlayerSpriteCharController.PLAYER.IsBound);
 				Assert.NotEmpty(System.Array.FindAll(Object.FindObjectsOfType(typeof(EnemySpriteCharController)) as EnemySpriteCharController[], e => !e.IsAvailable));
 				Assert.False(PlayerSpriteCharController.PLAYER.HasLevelFinished());
-				for (int i = 0; i < seconds + 60 && !PlayerSpriteCharController.PLAYER.HasLevelFinished(); i++)
+				int second = 20;
+				for (; second < seconds + 60 && !PlayerSpriteCharController.PLAYER.HasLevelFinished(); second++)
 				{
 					KillAll();
 					PlayerSpriteCharController.PLAYER.Health = 1000;
-					level.Do("frames 30");
+					level.Do("hold 278 83 30");
 				}
 				Assert.True(PlayerSpriteCharController.PLAYER.HasLevelFinished());
+				Assert.True(second > seconds - 5);
 			}
 		}
 	}

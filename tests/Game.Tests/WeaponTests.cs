@@ -99,7 +99,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ABeamHurtsWhileHeldAndStopsWhenItsTimeRunsOut()
+		public void ABeamHurtsWhileHeldAndStopsWhenItsTimeOrAmmoRunsOut()
 		{
 			EnemySpriteCharController enemy;
 			using (Play play = Level(out enemy, 250))
@@ -113,6 +113,14 @@ namespace Game.Tests
 				Assert.False(Player.AttackingRanged);
 				health = enemy.Health;
 				play.Do("frames 10");
+				Assert.Equal(health, enemy.Health);
+
+				PlayerData.StoryAmmo[8] = 2;
+				play.Do("hold " + Ranged + " 10");
+				Assert.Equal(0, PlayerData.StoryAmmo[8]);
+				health = enemy.Health;
+				play.Do("hold " + Ranged + " 30");
+				Assert.False(Player.AttackingRanged);
 				Assert.Equal(health, enemy.Health);
 			}
 		}

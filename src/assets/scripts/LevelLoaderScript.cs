@@ -255,6 +255,7 @@ public class LevelLoaderScript : MonoBehaviour
                 PlayerData.OnslaughtHealth = PlayerData.GetMaxHealth();
             }
         }
+        PlayerData.SaveData();
 
         m_LevelToLoad = level;
         Application.LoadLevel(LOADER_LEVEL);

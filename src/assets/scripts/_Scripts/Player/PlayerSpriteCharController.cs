@@ -114,11 +114,11 @@ public class PlayerSpriteCharController : PlayerAttackController
 		timeTillNextMelee = Mathf.Max(0.0f, timeTillNextMelee - Time.deltaTime);
 		m_ShootAnimationTime = Mathf.Max(0.0f, m_ShootAnimationTime - Time.deltaTime);
 
-		// A beam is drawn for as long as its button keeps it alive
+		// A beam is drawn for as long as its button keeps it alive and its ammo lasts
 		if (m_LightningVisibleTimer > 0)
 		{
 			m_LightningVisibleTimer -= Time.deltaTime;
-			if (m_LightningVisibleTimer <= 0)
+			if (m_LightningVisibleTimer <= 0 || GetAmmoCount() <= 0)
 			{
 				m_LightningVisibleTimer = 0;
 				AttackingRanged = false;
