@@ -144,8 +144,9 @@ namespace Player
 			m_Out.WriteLine("scene " + Engine.LoadedLevel);
 			foreach (GameObject go in Engine.Objects)
 			{
-				string scripts = string.Join(", ", Engine.ComponentsOf(go).Where(c => !(c is Transform)).Select(c => Engine.Describe(c)));
-				m_Out.WriteLine("  " + go.name + (go.active ? "" : " (inactive)") + " at " + go.transform.position + (scripts.Length > 0 ? ": " + scripts : ""));
+				string scripts = string.Join(", ", Engine.ComponentsOf(go).Where(c => !(c is Transform)).Select(c => Engine.Describe(c) + (c is OTContainer atlas ? " (" + atlas.frameCount + " frames)" : "")));
+				string scale = go.transform.localScale == new Vector3(1, 1, 1) ? "" : " scaled " + go.transform.localScale;
+				m_Out.WriteLine("  " + go.name + (go.active ? "" : " (inactive)") + " at " + go.transform.position + scale + (scripts.Length > 0 ? ": " + scripts : ""));
 			}
 		}
 	}

@@ -18,13 +18,38 @@ namespace Player
 			{ First, () => { MainCamera(); Script<PreloaderScript>("Preloader", s => { }); } },
 			{ "mainMenu", () => { MainCamera().AddComponent<CameraFade>(); Script<MainMenuScript>("MainMenu", s => s.m_MainMenuSkin = new GUISkin()); } },
 			{ "LevelLoader", () => { MainCamera(); Script<LevelLoaderScript>("LevelLoader", s => { }); } },
+			// The older main menu: its music plays from the scene's audio source
+			{ "MenuScript", () => { MainCamera().AddComponent<CameraFade>(); new GameObject("Menu Music").AddComponent<AudioSource>(); Script<MenuScript>("MenuScript", s => { s.skin = new GUISkin(); s.FadeTime = 1.0f; }); } },
 			// Lost in the Ice: its levels are not in this repository, only the menus that load them.
 			{ "IceStageA", () => MainCamera() },
 			{ "cutscene", () => MainCamera() },
 			{ "construct", () => MainCamera() },
 			{ "moreGames", () => { MainCamera(); Script<MoreGamesGUI>("MoreGamesGUI", s => s.skin = new GUISkin()); } },
 			{ "instructions", () => { MainCamera(); Script<InstructionsGUI>("InstructionsGUI", s => s.skin = new GUISkin()); } },
+			// The studio's helper scripts, each on what its code reads
+			{ "GUITextureMenuScript", TextureMenu },
+			{ "AnimationTest", () => { MainCamera(); Script<AnimationTest>("AnimationTest", a => { a.transform.position = new Vector3(200, -100, 0); a.spriteContainer = Atlas("effect_SpriteSheet", "effect_SpriteSheet"); a.spriteAnimation = Effect(8, a.spriteContainer); a.digSpritePrototype = DigHole(); }); } },
+			{ "AVSpriteAtlasInitializer", () => { MainCamera(); Atlas("effect_Swipe", "effect_Swipe").gameObject.AddComponent<AVSpriteAtlasInitializer>(); } },
+			{ "BackgroundScaleScript", () => { MainCamera(); Script<OTSprite>("Background", b => { b.image = Resources.Load("backdrop_MenuSD", typeof(Texture2D)) as Texture2D; b.size = new Vector2(960, 640); b.gameObject.AddComponent<BackgroundScaleScript>(); }); } },
 		};
+
+		// A menu of text buttons on a GUITexture: a scene, a level through the loader, quit, and Back
+		static void TextureMenu()
+		{
+			MainCamera();
+			GameObject menu = new GameObject("GUITextureMenuScript");
+			menu.AddComponent<GUITexture>().pixelInset = new Rect(0, 0, 400, 600);
+			GUITextureMenuScript script = menu.AddComponent<GUITextureMenuScript>();
+			script.WidthMultiplier = script.HeightMultiplier = 1;
+			script.BackButton = true;
+			script.BackScene = "moreGames";
+			script.Buttons = new[]
+			{
+				new GUITextureMenuScript.MenuButton { text = "Instructions", scene = "instructions" },
+				new GUITextureMenuScript.MenuButton { text = "Play", scene = "IceLevelA", UseLoader = true },
+				new GUITextureMenuScript.MenuButton { text = "Quit", scene = "quit" },
+			};
+		}
 
 		static Scenes()
 		{
@@ -173,6 +198,21 @@ namespace Player
 			return sprite;
 		}
 
+		static readonly string[] Effects = { "effect_BloodSplatter", "effect_JetpackFlame", "enemy_Shock", "effect_Electricity", "effect_Flamethrower", "effect_Icebeam", "effect_Sunbeam", "effect_Lightning", "effect_DigHole" };
+
+		// The effect animations, two frames each of the effect sheet
+		static OTAnimation Effect(int i, OTSpriteAtlasCocos2D effects)
+		{
+			return Script<OTAnimation>(Effects[i], a => a.framesets = new[] { new OTAnimationFrameset { name = a.name, container = effects, startFrame = 2 + i * 2, endFrame = 3 + i * 2 } });
+		}
+
+		static GameObject DigHole()
+		{
+			GameObject digHole = Engine.Template("DigHole");
+			digHole.AddComponent<OTAnimatingSprite>().animation = OT.AnimationByName("effect_DigHole");
+			return digHole;
+		}
+
 		// The level exit of a scene whose own script moves it (the cards, the shop, the scripted levels)
 		const float OutOfReach = -1000000;
 
@@ -187,9 +227,8 @@ namespace Player
 			OTSpriteAtlasCocos2D effects = Atlas("effect_SpriteSheet", "effect_SpriteSheet");
 			OTSpriteAtlasCocos2D explosion = Atlas("effect_Explosion", "effect_Explosion");
 			Atlas("effect_Swipe", "effect_Swipe");
-			string[] animations = { "effect_BloodSplatter", "effect_JetpackFlame", "enemy_Shock", "effect_Electricity", "effect_Flamethrower", "effect_Icebeam", "effect_Sunbeam", "effect_Lightning", "effect_DigHole" };
-			for (int i = 0; i < animations.Length; i++)
-				Script<OTAnimation>(animations[i], a => a.framesets = new[] { new OTAnimationFrameset { name = a.name, container = effects, startFrame = 2 + i * 2, endFrame = 3 + i * 2 } });
+			for (int i = 0; i < Effects.Length; i++)
+				Effect(i, effects);
 
 			GameObject ground = new GameObject("Ground");
 			ground.tag = "Ground";
@@ -201,8 +240,7 @@ namespace Player
 			GameObject gibs = Engine.Template("GibSpray");
 			gibs.AddComponent<ParticleEmitter>();
 			gibs.AddComponent<GibsSpray>();
-			GameObject digHole = Engine.Template("DigHole");
-			digHole.AddComponent<OTAnimatingSprite>().animation = OT.AnimationByName("effect_DigHole");
+			GameObject digHole = DigHole();
 
 			if (scene != null && !withEnemies)
 			{

@@ -6,37 +6,14 @@ namespace Game.Tests
 	// The studio's shared helpers, on the objects a scene gives them.
 	public class HelperTests
 	{
-		static GUITextureMenuScript Menu()
-		{
-			GameObject go = new GameObject("Menu");
-			go.AddComponent<GUITexture>().pixelInset = new Rect(0, 0, 400, 600);
-			GUITextureMenuScript menu = go.AddComponent<GUITextureMenuScript>();
-			menu.WidthMultiplier = menu.HeightMultiplier = 1;
-			menu.BackButton = true;
-			menu.BackScene = "moreGames";
-			menu.Buttons = new[]
-			{
-				new GUITextureMenuScript.MenuButton { text = "Play", scene = "instructions" },
-				new GUITextureMenuScript.MenuButton { text = "Load", scene = "IceLevelB", UseLoader = true },
-				new GUITextureMenuScript.MenuButton { text = "Leave", scene = "quit" },
-			};
-			return menu;
-		}
-
 		[Fact]
 		public void GUITextureMenuButtonsLoadTheirScenesOrQuitAndBackLoadsTheBackScene()
 		{
-			using (Play play = new Play("HighScoresGUI"))
-			{
-				Menu();
-				Assert.Contains("== scene instructions ==", play.Do("frames 1", "press Play"));
-				Menu();
-				Assert.Contains("== scene LevelLoader ==", play.Do("frames 1", "press Load"));
-				Menu();
-				Assert.Contains("== scene moreGames ==", play.Do("frames 1", "press Back"));
-				Menu();
-				Assert.Contains("== quit ==", play.Do("frames 1", "press Leave"));
-			}
+			string[] presses = { "Instructions", "Play", "Back", "Quit" };
+			string[] shows = { "== scene instructions ==", "== scene LevelLoader ==", "== scene moreGames ==", "== quit ==" };
+			for (int i = 0; i < presses.Length; i++)
+				using (Play play = new Play("GUITextureMenuScript"))
+					Assert.Contains(shows[i], play.Do("frames 1", "press " + presses[i]));
 		}
 
 		[Fact]
@@ -77,9 +54,6 @@ namespace Game.Tests
 				pulsing.pixelInset = new Rect(100, 100, 100, 100);
 				GUITexturePulsateScript pulse = pulsing.gameObject.AddComponent<GUITexturePulsateScript>();
 				pulse.MinScale = 0.5f; pulse.MaxScale = 1f; pulse.CurrentScale = 1f; pulse.ScaleSpeed = 1f;
-				OTSprite background = AVUtility.ConstructSprite("backdrop_MenuSD");
-				background.size = new Vector2(960, 640);
-				background.gameObject.AddComponent<BackgroundScaleScript>();
 				SpriteHoverScript hover = new GameObject("Hover").AddComponent<SpriteHoverScript>();
 				ShelfMoveHeightScript shelf = new GameObject("Shelf").AddComponent<ShelfMoveHeightScript>();
 
@@ -87,7 +61,6 @@ namespace Game.Tests
 				Assert.Equal(new Rect(50, 25, 100, 50).ToString(), texture.pixelInset.ToString());
 				Assert.Equal(new Vector2(50, 25).ToString(), text.pixelOffset.ToString());
 				Assert.True(pulsing.pixelInset.width < 100);
-				Assert.Equal(new Vector2(960, 640).ToString(), background.size.ToString());
 				Assert.True(hover.transform.position.y > 0);
 				Assert.Equal(40f, shelf.transform.position.y);
 			}
@@ -140,9 +113,11 @@ namespace Game.Tests
 				button.xPos = 0.5f; button.yPos = 0.5f; button.xSize = 100; button.ySize = 100;
 				play.Do("frames 2");
 				Vector3 at = Camera.main.WorldToScreenPoint(button.transform.position);
+				OT.view.position = new Vector2(300, 100);
+				play.Do("frames 2");
+				Assert.Equal(at, Camera.main.WorldToScreenPoint(button.transform.position));
 				play.Do("tap " + at.x + " " + at.y, "frames 1");
 				Assert.Equal(1, fired);
-				Assert.Equal(OT.view.transform.position, button.transform.parent.position);
 			}
 		}
 
@@ -167,27 +142,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AnimationTestGibsAndTheAtlasInitializerDoWhatTheirSceneAsks()
+		public void TheHelperScenesCloneTheTemplateReloadTheAtlasAndGrowTheBackground()
 		{
+			using (Play play = new Play("AnimationTest"))
+			{
+				play.Do("frames 2");
+				Transform clone = System.Array.Find(Object.FindObjectsOfType(typeof(Transform)) as Transform[], t => t.name == "DigHole(Clone)");
+				Assert.Equal(new Vector3(200, -100, 0), clone.position);
+			}
+			using (Play play = new Play("AVSpriteAtlasInitializer"))
+			{
+				Assert.Contains("OTSpriteAtlasCocos2D (1 frames), AVSpriteAtlasInitializer", play.Do("frames 2", "scene"));
+				Assert.DoesNotContain("[Exception]", play.Output);
+			}
+			using (Play play = new Play("BackgroundScaleScript", null, 1920, 1280))
+				Assert.Contains("Background at (0.0, 0.0, 0.0) scaled (1920.0, 1280.0, 1.0)", play.Do("frames 2", "scene"));
 			using (Play play = new Play("HighScoresGUI"))
 			{
-				GameObject proto = new GameObject("Dig Proto");
-				AnimationTest test = new GameObject("AnimationTest").AddComponent<AnimationTest>();
-				test.transform.position = new Vector3(70, 80, 0);
-				test.digSpritePrototype = proto;
 				GibsSpray gibs = new GameObject("Gibs").AddComponent<GibsSpray>();
 				gibs.gameObject.AddComponent<ParticleEmitter>();
-				OTSpriteAtlasCocos2D atlas = new GameObject("Atlas").AddComponent<OTSpriteAtlasCocos2D>();
 				play.Do("frames 2");
-				Assert.Equal(new Vector3(70, 80, 0), GameObject.FindObjectsOfType(typeof(Transform)) is Transform[] all ? System.Array.Find(all, t => t.name == "Dig Proto(Clone)").position : Vector3.zero);
 				gibs.Spray(1.0f, true);
 				Assert.DoesNotContain("(emitted 0), GibsSpray", play.Do("scene"));
-
-				atlas.atlasDataFile = Resources.Load("effect_SwipeData", typeof(TextAsset)) as TextAsset;
-				Assert.Equal(0, atlas.frameCount);
-				atlas.gameObject.AddComponent<AVSpriteAtlasInitializer>();
-				play.Do("frames 2");
-				Assert.Equal(1, atlas.frameCount);
 			}
 		}
 	}

@@ -116,10 +116,11 @@ namespace Game.Tests
 		[Fact]
 		public void QWithPWipesTheSaveAndEscapeQuits()
 		{
-			using (Play menu = Menu(() => PlayerData.Monies = 500))
+			using (Play menu = Menu(() => { PlayerData.Monies = 500; UpgradeManager.Manager.Upgrades[11].Purchased = true; }))
 			{
 				menu.Do("key Q P");
 				Assert.Equal(0, PlayerPrefs.GetInt("Monies", -1));
+				Assert.Equal(0, PlayerPrefs.GetInt(UpgradeManager.Manager.Upgrades[11].Name, -1));
 				Assert.Contains("== quit ==", menu.Do("key Escape"));
 			}
 		}

@@ -3,9 +3,22 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// The older main menu, MenuScript, run as a script class.
+	// The older main menu, MenuScript, in its scene.
 	public class MenuScriptTests
 	{
+		[Fact]
+		public void TheSettingsPageDrawsItsSlidersAndBackReturnsToTheMainPage()
+		{
+			using (Play menu = new Play("MenuScript"))
+			{
+				string settings = menu.Do("frames 2", "tap 60 580", "frames 1", "screen");
+				Assert.Contains("Slider", settings);
+				Assert.Contains("Label \"MUSIC\"", settings);
+				Assert.Contains("Button \"Story\"", menu.Do("press Back", "frames 1", "screen"));
+				Assert.DoesNotContain("[Exception]", menu.Output);
+			}
+		}
+
 		[Fact]
 		public void TheStagePickerStartsTheChosenStageThroughTheLoader()
 		{

@@ -172,12 +172,15 @@ namespace Game.Tests
 				shop.Do("frames 40");
 				UpgradeTouch sword = System.Array.Find(Object.FindObjectsOfType(typeof(UpgradeTouch)) as UpgradeTouch[], u => u.UpgradeIndex == 1);
 
+				shop.Do("press Throwing   Axe Sprite", "frames 5");
+				int axes = PlayerData.StoryAmmo[1];
 				menu.ShowMenu(sword);
 				Assert.True(menu.menuBuyButton.visible);
 				shop.Do("tap 380 570", "frames 1");
 				Assert.False(menu.menuOpen);
 				Assert.True(UpgradeManager.Manager.Upgrades[1].Purchased);
 				Assert.Equal(3000, PlayerData.Monies);
+				Assert.Equal(axes, PlayerData.StoryAmmo[1]);
 
 				shop.Do("press Cancel Button", "frames 10");
 				menu.ShowMenu(sword);

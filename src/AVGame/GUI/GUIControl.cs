@@ -30,7 +30,7 @@ public class GUIControl : MonoBehaviour {
 	
 	void Update ()
 	{
-		this.transform.position = new Vector3(Screen.width*xPos, Screen.height*yPos) - new Vector3(Screen.width/2, Screen.height/2) + new  Vector3(xOffset + xSize/2, yOffset + ySize/2, 0);
+		this.transform.localPosition = new Vector3(Screen.width*xPos, Screen.height*yPos) - new Vector3(Screen.width/2, Screen.height/2) + new  Vector3(xOffset + xSize/2, yOffset + ySize/2, 0);
 		this.transform.localScale = new Vector3(xSize, ySize, 0);
 		
 	}

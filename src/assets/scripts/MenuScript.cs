@@ -362,6 +362,7 @@ public class MenuScript : MonoBehaviour
             {
                 Debug.LogWarning("DELETING ALL DATA");
                 PlayerPrefs.DeleteAll();
+                UpgradeManager.Manager = new UpgradeManager();
                 PlayerData.LoadData();
                 PlayerData.SaveData();
             }

@@ -39,7 +39,8 @@ public class UpgradeTouch : MonoBehaviour
 	
 	public void BuyUpgrade()
 	{
-		// Bought as the shop buys it: through its window for this upgrade
+		// Bought as the shop buys it: through its window for this upgrade, not one left open for another
+		Parent.CloseMenu();
 		Parent.OpenMenu(UpgradeIndex);
 		Parent.BuyPress(this, EventArgs.Empty);
 	}

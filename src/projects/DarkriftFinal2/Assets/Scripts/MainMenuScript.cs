@@ -340,6 +340,7 @@ public class MainMenuScript: MonoBehaviour{
         {
             Debug.LogWarning("DELETING ALL DATA");
             PlayerPrefs.DeleteAll();
+            UpgradeManager.Manager = new UpgradeManager();
             PlayerData.LoadData();
             PlayerData.SaveData();
         }
