@@ -47,7 +47,6 @@ public static class OT
 public class OTAtlasData
 {
 	public string name;
-	public Vector2 position;
 	public Vector2 size;
 }
 
@@ -55,7 +54,6 @@ public class OTContainer : MonoBehaviour
 {
 	public struct Frame
 	{
-		public string name;
 		public Vector2 size;
 	}
 
@@ -93,7 +91,7 @@ public class OTSpriteAtlasCocos2D : OTContainer
 			XmlNode frame = Value(key.NextSibling, "frame");
 			float[] n = Numbers(frame == null ? "" : frame.InnerText);
 			if (n.Length < 4) continue;
-			frames.Add(new OTAtlasData { name = key.InnerText, position = new Vector2(n[0], n[1]), size = new Vector2(n[2], n[3]) });
+			frames.Add(new OTAtlasData { name = key.InnerText, size = new Vector2(n[2], n[3]) });
 		}
 		atlasData = frames.ToArray();
 	}
@@ -115,7 +113,7 @@ public class OTSpriteAtlasCocos2D : OTContainer
 
 	public override int frameCount { get { return atlasData.Length; } }
 
-	public override Frame GetFrame(int index) { return new Frame { name = atlasData[index].name, size = atlasData[index].size }; }
+	public override Frame GetFrame(int index) { return new Frame { size = atlasData[index].size }; }
 }
 
 public class OTSprite : MonoBehaviour

@@ -17,7 +17,6 @@ namespace UnityEngine
 		{
 			public string Kind, Text;
 			public Rect Position;
-			public override string ToString() { return Kind + " \"" + Text + "\" " + Position; }
 		}
 
 		internal static List<Record> s_Records = new List<Record>();

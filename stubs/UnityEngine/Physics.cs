@@ -7,8 +7,6 @@ using UnityEngine.Hosting;
 
 namespace UnityEngine
 {
-	public enum CollisionFlags { None, Below }
-
 	public class Collision { }
 
 	public class Collider : Component
@@ -26,14 +24,12 @@ namespace UnityEngine
 
 	public sealed class BoxCollider : Collider
 	{
-		public Vector3 center { get; set; }
 		public Vector3 size { get; set; } = new Vector3(1, 1, 1);
 
 		internal override Rect Box()
 		{
 			Vector3 s = transform.lossyScale;
-			Vector3 c = transform.position + new Vector3(center.x * s.x, center.y * s.y, 0);
-			return Around(c, size.x * s.x, size.y * s.y);
+			return Around(transform.position, size.x * s.x, size.y * s.y);
 		}
 	}
 
@@ -53,11 +49,11 @@ namespace UnityEngine
 			return Around(c, radius * 2 * s.x, Math.Max(height, radius * 2) * s.y);
 		}
 
-		public CollisionFlags Move(Vector3 motion)
+		public void Move(Vector3 motion)
 		{
 			transform.position = transform.position + motion;
 			isGrounded = false;
-			if (motion.y > 0) return CollisionFlags.None;
+			if (motion.y > 0) return;
 			Rect me = Box();
 			foreach (Component c in Engine.LiveComponents(typeof(Collider)))
 			{
@@ -70,10 +66,9 @@ namespace UnityEngine
 				{
 					transform.position = transform.position + new Vector3(0, top - me.y, 0);
 					isGrounded = true;
-					return CollisionFlags.Below;
+					return;
 				}
 			}
-			return CollisionFlags.None;
 		}
 	}
 

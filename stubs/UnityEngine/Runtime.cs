@@ -16,7 +16,7 @@ namespace UnityEngine
 		public static float timeScale { get; set; } = 1f;
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public struct Touch
 	{
@@ -30,7 +30,7 @@ namespace UnityEngine
 		public TouchPhase phase { get { return m_Phase; } }
 	}
 
-	public enum KeyCode { None, Escape, P, Q, Return }
+	public enum KeyCode { Escape, P, Q, Return }
 
 	public static class Input
 	{

@@ -50,7 +50,8 @@ namespace Game.Tests
 
 				OTSprite fist = System.Array.Find(Object.FindObjectsOfType(typeof(OTSprite)) as OTSprite[], s => s.tag == "rbf");
 				float health = Player.Health;
-				Player.OnTriggerEnter(fist.GetComponent<BoxCollider>());
+				fist.transform.position = Player.transform.position;
+				play.Do("frames 1");
 				Assert.Equal(health - RobotBoss.FistDamage, Player.Health);
 
 				int monies = PlayerData.Monies;

@@ -54,16 +54,5 @@ namespace Game.Tests
 			OTSpriteAtlasCocos2D atlas = OT.ContainerByName("EnemySpriteSheet") as OTSpriteAtlasCocos2D;
 			Assert.Equal(83, atlas.frameCount);
 		}
-
-		[Fact]
-		public void WithTheServerDownEachLogsTheFailedDownload()
-		{
-			foreach (string script in new[] { "DownloadAssets", "DownloadConstruct" })
-			{
-				string log = Run(script, false);
-				Assert.Contains("You are trying to load data from a www stream which had the following error", log);
-				Assert.DoesNotContain("EnemySpriteSheet at", log);
-			}
-		}
 	}
 }

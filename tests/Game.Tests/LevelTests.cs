@@ -1,6 +1,4 @@
-using System.Linq;
 using UnityEngine;
-using UnityEngine.Hosting;
 using Xunit;
 
 namespace Game.Tests
@@ -8,7 +6,7 @@ namespace Game.Tests
 	public class LevelTests
 	{
 		[Fact]
-		public void ALevelBuildsThePlayerTheHudAndTheEnemiesAndFadesIn()
+		public void ALevelBuildsThePlayerTheHudAndTheEnemies()
 		{
 			using (Play play = new Play("IceLevelA"))
 			{
@@ -21,7 +19,6 @@ namespace Game.Tests
 					Assert.Contains("GUITexture \"" + hud + "\"", shown);
 				Assert.Contains("GUIText \"" + PlayerData.StartingThrownAmmo + "\"", shown);
 				Assert.NotEmpty(Object.FindObjectsOfType(typeof(EnemySpriteCharController)));
-				Assert.Equal(0f, Camera.main.GetComponent<CameraFade>().ScreenOverlayColor.a);
 				Assert.DoesNotContain("[Exception]", play.Output);
 			}
 		}

@@ -85,23 +85,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TouchingAHidingPointHidesThePlayerAndConfusesTheEnemies()
+		public void TouchingAHidingPointHidesThePlayerGivesAmmoAndConfusesTheEnemies()
 		{
 			using (Play play = Level())
 			{
 				play.Do("hold " + MoveRight + " 60", "frames 1");
 				Vector3 point = Camera.main.WorldToScreenPoint(Object.FindObjectOfType(typeof(HidingPointScript)) is HidingPointScript h ? h.transform.position : Vector3.zero);
+				EquipmentManager.RangedWeapons[4].Unlocked = true;
+				PlayerData.StoryAmmo[2] = 0;
+				Player.ChangeRangedWeapon(4);
 				play.Do("tap " + point.x + " " + point.y, "frames 60");
 				Assert.True(Player.IsHiding());
+				Assert.Equal(PlayerData.AmmoPerPurchase, PlayerData.StoryAmmo[2]); // the MP-40 takes the pistol's bullets
 				foreach (EnemyBehaviour enemy in Object.FindObjectsOfType(typeof(EnemyBehaviour)))
 					Assert.NotEqual(EnemyBehaviour.BehaviourPattern.AttackPlayer, enemy.Pattern);
 			}
 		}
 
-		static Collider EnemyArm()
+		// Frames until an enemy of the level has come up and its swinging arm has hit the player
+		static void EnemyHits(Play play)
 		{
-			EnemyDamager damager = Object.FindObjectOfType(typeof(EnemyDamager)) as EnemyDamager;
-			return damager.GetComponent<BoxCollider>();
+			float health = Player.Health;
+			for (int i = 0; i < 600 && Player.Health == health; i++) play.Do("frames 1");
 		}
 
 		[Fact]
@@ -109,16 +114,14 @@ namespace Game.Tests
 		{
 			using (Play play = Level())
 			{
-				play.Do("frames 60");
 				float health = Player.Health;
-				Player.OnTriggerEnter(EnemyArm());
+				EnemyHits(play);
 				Assert.True(Player.Health < health);
 				Assert.Equal(Player.Health, PlayerData.StoryHealth);
 
 				int lives = PlayerData.StoryLives;
 				Player.Health = 1;
-				play.Do("frames 10");
-				Player.OnTriggerEnter(EnemyArm());
+				EnemyHits(play);
 				string menu = play.Do("frames 2", "screen");
 				Assert.Equal(lives - 1, PlayerData.StoryLives);
 				foreach (string button in new[] { "Retry", "Shop", "Main Menu" })
@@ -134,10 +137,9 @@ namespace Game.Tests
 		{
 			using (Play play = Level())
 			{
-				play.Do("frames 60");
 				PlayerData.StoryLives = 0;
 				Player.Health = 1;
-				Player.OnTriggerEnter(EnemyArm());
+				EnemyHits(play);
 				play.Do("frames 120");
 				Assert.Equal(-1, PlayerData.StoryLevel);
 				Assert.Contains("Touch to continue", play.Do("screen"));

@@ -72,6 +72,8 @@ namespace Game.Tests
 				Assert.Equal(1, PlayerData.BeserksBought);
 				Assert.Equal(1, PlayerData.LivesBought);
 				Assert.Equal(200000 - 10350, PlayerData.Monies);
+				Assert.Contains("== scene IceLevelD ==", again.Do("frames 40", "press EXIT SHOP", "frames 200"));
+				Assert.Equal(PlayerData.BaseHealth + 60, PlayerSpriteCharController.PLAYER.MaxHealth); // the chainmail's health comes along
 			}
 		}
 
