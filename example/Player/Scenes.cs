@@ -113,9 +113,6 @@ namespace Player
 			return go;
 		}
 
-		// The shared layout of the ordinary levels: camera, atlases and effect animations, ground, particles,
-		// the player and enemy generators, the pause screen, a hiding point and the level exit. A scene of
-		// its own (the shop) puts its objects and an exit where the enemies, hiding point and exit would be.
 		// A card stands ahead of the player who walks right from x 0 (the parachute card: where he lands);
 		// its script moves the level exit onto itself.
 		static void Card<T>(string scene, float x = 1000) where T : CutsceneScript
@@ -216,6 +213,9 @@ namespace Player
 		// The level exit of a scene whose own script moves it (the cards, the shop, the scripted levels)
 		const float OutOfReach = -1000000;
 
+		// The shared layout of the ordinary levels: camera, atlases and effect animations, ground, particles,
+		// the player and enemy generators, the pause screen, a hiding point and the level exit. A scene of
+		// its own (the shop) puts its objects and an exit where the enemies, hiding point and exit would be.
 		static void Level(Vector3 start, Action scene = null, bool withEnemies = false)
 		{
 			GameObject camera = MainCamera();
