@@ -30,6 +30,7 @@ namespace Player
 			{ "GUITextureMenuScript", TextureMenu },
 			{ "AnimationTest", () => { MainCamera(); Script<AnimationTest>("AnimationTest", a => { a.transform.position = new Vector3(200, -100, 0); a.spriteContainer = Atlas("effect_SpriteSheet", "effect_SpriteSheet"); a.spriteAnimation = Effect(8, a.spriteContainer); a.digSpritePrototype = DigHole(); }); } },
 			{ "AVSpriteAtlasInitializer", () => { MainCamera(); Atlas("effect_Swipe", "effect_Swipe").gameObject.AddComponent<AVSpriteAtlasInitializer>(); } },
+			{ "GUIManager", GUIManagerExample },
 			{ "BackgroundScaleScript", () => { MainCamera(); Script<OTSprite>("Background", b => { b.image = Resources.Load("backdrop_MenuSD", typeof(Texture2D)) as Texture2D; b.size = new Vector2(960, 640); b.gameObject.AddComponent<BackgroundScaleScript>(); }); } },
 		};
 
@@ -49,6 +50,20 @@ namespace Player
 				new GUITextureMenuScript.MenuButton { text = "Play", scene = "IceLevelA", UseLoader = true },
 				new GUITextureMenuScript.MenuButton { text = "Quit", scene = "quit" },
 			};
+		}
+
+		// The studio's GUI library: a manager with a text image and a button whose function the scene hands in
+		static void GUIManagerExample()
+		{
+			GameObject camera = MainCamera();
+			camera.AddComponent<TouchInputManager>();
+			camera.AddComponent<OTView>();
+			GUIManager manager = new GameObject("GUIManager").AddComponent<GUIManager>();
+			AVGUIText title = manager.CreateTextControl("menuText_Title");
+			title.xPos = 0.5f; title.yPos = 0.75f; title.xSize = 400; title.ySize = 100;
+			AVGUIButton pause = manager.CreateButtonControl("Pause", "controls_Pause");
+			pause.xPos = 0.5f; pause.yPos = 0.25f; pause.xSize = 100; pause.ySize = 100;
+			pause.AddFunction((sender, e) => Debug.Log("GUIManager example: Pause pressed"));
 		}
 
 		static Scenes()

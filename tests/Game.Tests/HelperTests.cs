@@ -102,22 +102,17 @@ namespace Game.Tests
 		[Fact]
 		public void AGUIManagerButtonFiresWhenTappedAndTheControlsFollowTheView()
 		{
-			using (Play play = new Play("HighScoresGUI"))
+			using (Play play = new Play("GUIManager"))
 			{
-				Camera.main.gameObject.AddComponent<TouchInputManager>();
-				Camera.main.gameObject.AddComponent<OTView>().position = new Vector2(30, 20);
-				GUIManager manager = new GameObject("GUI").AddComponent<GUIManager>();
-				AVGUIButton button = manager.CreateButtonControl("Fire", "controls_Pause");
-				int fired = 0;
-				button.AddFunction((s, e) => fired++);
-				button.xPos = 0.5f; button.yPos = 0.5f; button.xSize = 100; button.ySize = 100;
 				play.Do("frames 2");
+				AVGUIButton button = Object.FindObjectOfType(typeof(AVGUIButton)) as AVGUIButton;
 				Vector3 at = Camera.main.WorldToScreenPoint(button.transform.position);
 				OT.view.position = new Vector2(300, 100);
 				play.Do("frames 2");
 				Assert.Equal(at, Camera.main.WorldToScreenPoint(button.transform.position));
-				play.Do("tap " + at.x + " " + at.y, "frames 1");
-				Assert.Equal(1, fired);
+				Assert.DoesNotContain("Pause pressed", play.Do("tap " + (at.x + 200) + " " + at.y, "frames 1"));
+				string tapped = play.Do("tap " + at.x + " " + at.y, "frames 1");
+				Assert.Single(tapped.Split('\n'), l => l.Contains("GUIManager example: Pause pressed"));
 			}
 		}
 
