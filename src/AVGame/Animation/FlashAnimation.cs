@@ -135,7 +135,7 @@ public class FlashAnimation : MonoBehaviour
 					Frame = m_NextFrame;
 					m_NextFrame++;
 					
-					if (m_NextFrame >= m_CurrentFrameSet.EndFrame)
+					if (m_NextFrame > m_CurrentFrameSet.EndFrame)
 					{
 						m_NextFrame = m_CurrentFrameSet.StartFrame;
 						TimesFramesetPlayed++;

@@ -166,7 +166,10 @@ public class AnimationMotionLayer : MonoBehaviour
     {
         if (IsActive)
         {
-            GetNewPositionLerp();
+            if (UsingInterpolation)
+                GetNewPositionLerp();
+            else
+                GetNewPosition();
 
             if (m_DisplayedSprite != null)
             {
@@ -254,6 +257,7 @@ public class AnimationMotionLayer : MonoBehaviour
             ApplyTransformationForFrame();
 
             xOffsetPivoted = 0;
+            RotationOffset = 0f;
 
             if (index == 25)
             {
@@ -307,6 +311,7 @@ public class AnimationMotionLayer : MonoBehaviour
             ApplyTransformationForFrame();
 
             xOffsetPivoted = 0;
+            RotationOffset = 0f;
         }
     }
 

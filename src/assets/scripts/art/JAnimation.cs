@@ -112,11 +112,11 @@ public class JAnimation : MonoBehaviour
 			}
 			else
 			{
-				if (m_NextFrame < startFrame)
+				if (m_NextFrame <= endFrame)
 				{
 					if (Looping)
 					{
-						m_NextFrame = endFrame;
+						m_NextFrame = startFrame;
 					}
 				}
 				else
@@ -517,7 +517,7 @@ public class JAnimation : MonoBehaviour
 			}
 		}
 
-		string key = string.Empty;
+		string key = (parent == null) ? string.Empty : parent.UniqueName + "/";
 		key += "Parent Index: " + parentChildrenRead + "/";
 		key += "XML Depth: " + xmlReader.Depth;
 
@@ -553,6 +553,12 @@ public class JAnimation : MonoBehaviour
 			_alpha = float.Parse(alpha, CultureInfo.InvariantCulture),
 			_depth = parentChildrenRead
 		});
+		
+		xmlReader.MoveToElement();
+		if (xmlReader.IsEmptyElement)
+		{
+			return newChild;
+		}
 		
 		int childReadCount = 0;
 		
