@@ -118,7 +118,7 @@ namespace Player
 
 		void Key(IEnumerable<string> names)
 		{
-			KeyCode[] keys = names.Select(n => (KeyCode)Enum.Parse(typeof(KeyCode), n, true)).ToArray();
+			KeyCode[] keys = names.Select(n => Enum.TryParse(n, true, out KeyCode k) ? k : throw new FormatException(n)).ToArray();
 			Engine.SetInput(new Touch[0], Input.mousePosition, false, false, false, keys);
 			Frames(1);
 		}

@@ -121,6 +121,7 @@ namespace Game.Tests
 				menu.Do("key Q P");
 				Assert.Equal(0, PlayerPrefs.GetInt("Monies", -1));
 				Assert.Equal(0, PlayerPrefs.GetInt(UpgradeManager.Manager.Upgrades[11].Name, -1));
+				Assert.Contains("usage:", menu.Do("key Esc"));
 				Assert.Contains("== quit ==", menu.Do("key Escape"));
 			}
 		}

@@ -65,7 +65,11 @@ namespace Game.Tests
 				Assert.Contains("== scene LevelLoader ==", tutorial.Do("press Next", "frames 2"));
 			}
 			using (Play tutorial = new Play("TutorialScript"))
-				Assert.Contains("== scene LevelLoader ==", tutorial.Do("frames 10", "press Skip", "frames 2"));
+			{
+				// A tap just before a slide's time is up gives the next slide its full time
+				Assert.DoesNotContain("intro3", tutorial.Do("frames 200", "tap 480 320", "frames 20", "screen"));
+				Assert.Contains("== scene LevelLoader ==", tutorial.Do("press Skip", "frames 2"));
+			}
 		}
 
 		[Fact]

@@ -29,8 +29,8 @@ public class AVGUIButton : GUIControl {
 		
 		Debug.Log ("ConstructRectFromOTSprite() - * Sprite Location: "+ pos +" Size: "+ m_ControlSprite.size +"*");
 		
-		Rect rect = new Rect(pos.x - m_ControlSprite.size.x/2, pos.y + m_ControlSprite.size.y/2,
-			pos.x + m_ControlSprite.size.x/2, pos.y- m_ControlSprite.size.y/2);
+		Rect rect = new Rect(pos.x - m_ControlSprite.size.x/2, pos.y - m_ControlSprite.size.y/2,
+			m_ControlSprite.size.x, m_ControlSprite.size.y);
 		
 		return rect;
 	}

@@ -65,8 +65,8 @@ public static class DeviceQuality
 {
 	public enum Platform
 	{
-		Low = QualityManager.QualityType.LOW,
-		Medium = QualityManager.QualityType.MEDIUM,
-		HigherThanMedium = QualityManager.QualityType.HIGH,
+		Low = (int)QualityManager.QualityType.LOW,
+		Medium = (int)QualityManager.QualityType.MEDIUM,
+		HigherThanMedium = (int)QualityManager.QualityType.HIGH,
 	}
 }

@@ -129,10 +129,12 @@ public class TutorialScript : MonoBehaviour
 						m_ScreenShowing++;		
 						FireScreen();
 						m_DelayTimer = 0.0f;
+						m_SlideDelayTimer = 0.0f;
 						if (m_ScreenShowing >= m_TutorialTextures.Length)
 						{
 							m_HasTutorialEnded = true;
 						}
+						break;
 					}
 				}
 			}

@@ -544,7 +544,7 @@ public class UpgradeManager
 
     public static string GetDPS(int index)
     {
-        return ((EquipmentManager.RangedWeapons[index].Damage / EquipmentManager.RangedWeapons[index].TimeBetweenUses)).ToString().Split('.')[0];
+        return ((EquipmentManager.RangedWeapons[index].Damage / EquipmentManager.RangedWeapons[index].TimeBetweenUses)).ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.')[0];
     }
 
 	public void UpdatePurchases(){

@@ -99,7 +99,7 @@ public class PauseScreen : MonoBehaviour
 	private float m_CutsceneWidth = 1024;
 	private float m_CutsceneHeight = 2048;
 	
-	private float m_SavedTimeScale = 0.2f;
+	private float m_SavedTimeScale = 1f;
 	
 	// Game over
 	private float GameOverCurrentX;

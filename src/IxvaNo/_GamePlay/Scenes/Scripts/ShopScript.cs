@@ -678,7 +678,7 @@ public class ShopScript : MonoBehaviour
                     AVAudioManager.PlaySound("audio_cashregister_a");
                     if (m_PriceTextMeshes.ContainsKey(m_UpgradeSelected.Name))
                     {
-                        m_PriceTextMeshes[m_UpgradeSelected.Name].text = (m_UpgradeSelected.Price * (PlayerData.LivesBought + 1)).ToString();
+                        m_PriceTextMeshes[m_UpgradeSelected.Name].text = AVUtility.PriceStringFromInt(m_UpgradeSelected.Price * (PlayerData.LivesBought + 1));
                     }
                 }
 

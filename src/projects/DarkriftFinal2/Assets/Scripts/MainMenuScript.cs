@@ -437,8 +437,8 @@ public class MainMenuScript: MonoBehaviour{
                 Debug.Log("Touch Move: " + Input.touches[i].fingerId + " / Pos: " + m_ShownStatisticsTouchPos + " / Index: " + m_ShownStatisticIndex);
             }
             
-            if( Input.touches[i].phase == TouchPhase.Ended && m_TouchContacts.Contains( Input.touches[i] ) )
-                m_TouchContacts.Remove( Input.touches[i] );
+            if( Input.touches[i].phase == TouchPhase.Ended )
+                m_TouchContacts.RemoveAll( t => t.fingerId == Input.touches[i].fingerId );
         }
     }
     
