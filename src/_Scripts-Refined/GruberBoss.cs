@@ -750,7 +750,8 @@ public class GruberBoss : JAnimation
 
 	private void SpawnEnemies(int min, int max)
 	{
-		for (int i = 0; i < Random.Range(min, max); i++)
+		int count = Random.Range(min, max);
+		for (int i = 0; i < count; i++)
 		{
 			generator.SpawnOnScreen();
 		}

@@ -67,6 +67,11 @@ namespace Game.Tests
 				play.Do("tap " + Ranged);
 				Assert.Equal(0, PlayerData.StoryAmmo[2]);
 				Assert.Equal(0, PlayerData.BulletsFired);
+
+				// The next level starts with the pistol held in the right hand alone
+				PlayerData.SaveData();
+				new Play("IceLevelA", play.Prefs).Do("frames 1");
+				Assert.False(Player.GetComponent<FlashAnimation>().GetLayerByName("LeftArm").GetSprite().visible);
 			}
 		}
 

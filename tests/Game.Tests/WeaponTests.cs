@@ -122,6 +122,15 @@ namespace Game.Tests
 				play.Do("hold " + Ranged + " 30");
 				Assert.False(Player.AttackingRanged);
 				Assert.Equal(health, enemy.Health);
+
+				// On a medium device the flames go out as well
+				typeof(QualityManager).GetField("m_DeviceQuality", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, QualityManager.MEDIUM);
+				PlayerData.StoryAmmo[8] = 100;
+				AnimationMotionLayer body = enemy.GetComponent<FlashAnimation>().GetLayerByName("Body");
+				play.Do("hold " + Ranged + " 5");
+				Assert.Equal(23, body.GetOverrideIndex());
+				play.Do("frames 30");
+				Assert.Equal(-1, body.GetOverrideIndex());
 			}
 		}
 

@@ -411,8 +411,8 @@ public class PlayerControls : MonoBehaviour
 			if ( RectangleHit(touch.Position, ConstructRectFromGUITexture(pauseButton, ButtonPadding)) && m_PauseScreen != null )
 			{
 				m_PauseScreen.PauseGame(); //process game pausing for us
+				return true;
 			}
-			return true;
 		}
 		
 		if ( touch.TouchType == AceTouchType.DOWN && ButtonHit(touch.Position, weaponSwitchButton, ButtonPadding) )

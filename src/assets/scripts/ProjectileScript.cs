@@ -53,6 +53,8 @@ public class ProjectileScript : MonoBehaviour
 		m_ProjectileSprite.depth = -1000;
 		if (timeToFire > 0.0f)
 			m_ProjectileSprite.visible = false;
+		else
+			m_ProjectileSprite.position = m_StartPosition;
 		
 		m_ProjectileSprite.collidable = true;
 		m_ProjectileSprite.collisionSize = 10000;
@@ -143,7 +145,7 @@ public class ProjectileScript : MonoBehaviour
 		if(m_ProjectileSprite != null)
 		{
 			DestroyObject(m_ProjectileSprite.gameObject);
-			if(Explosion != null){
+			if(trigger && Explosion != null){
 				Explosion.transform.position = m_ProjectileSprite.position;
 				Explosion.Activate();
 			}

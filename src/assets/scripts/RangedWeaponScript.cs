@@ -13,7 +13,7 @@ public class RangedWeaponScript : MonoBehaviour
 	Start()
 	{
 		sprite = GetComponent(typeof(OTSprite)) as OTSprite;
-		weapon = EquipmentManager.RangedWeapons[4];
+		weapon = EquipmentManager.CurrentRangedWeapon;
 		sprite.frameIndex = weapon.FrameNumber;
 		
 		m_Transform = gameObject.transform;

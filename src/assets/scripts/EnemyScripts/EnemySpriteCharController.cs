@@ -414,7 +414,7 @@ public class EnemySpriteCharController : SpriteCharController
 			}
 			#endregion
 
-		    if (DeviceQuality.Platform.HigherThanMedium <= (DeviceQuality.Platform)QualityManager.GetDeviceQuality())
+		    if (DeviceQuality.Platform.Low <= (DeviceQuality.Platform)QualityManager.GetDeviceQuality())
 		    {
 		        #region Flame Logic
 		        if (m_FlameCountdown > 0)
@@ -1131,7 +1131,7 @@ public class EnemySpriteCharController : SpriteCharController
 
 	private void PlayDeathSound()
 	{
-		int randSound = Random.Range(1, 3);
+		int randSound = Random.Range(0, 3);
 		switch (randSound)
 		{
 		case 0:

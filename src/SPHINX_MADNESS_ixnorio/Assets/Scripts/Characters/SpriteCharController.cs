@@ -255,9 +255,9 @@ public class SpriteCharController : CharacterAnimator
             CreateQuestionMark();
         }
 
-		m_QuestionMark.gameObject.SetActiveRecursively(true);
 		if(m_QuestionMark != null)
 		{		
+			m_QuestionMark.gameObject.SetActiveRecursively(true);
 			m_QuestionMark.Appear(new Vector3(transform.position.x - FloatHeight, transform.position.y + m_HealthBarWidth, -1000.0f));
 		}
 	}
@@ -275,9 +275,8 @@ public class SpriteCharController : CharacterAnimator
 		if (m_QuestionMark)
         {
 			m_QuestionMark.Hide();
+			m_QuestionMark.gameObject.SetActiveRecursively(false);
 		}
-
-		m_QuestionMark.gameObject.SetActiveRecursively(false);
 	}
 
     private void CreateQuestionMark()
@@ -739,10 +738,15 @@ public class SpriteCharController : CharacterAnimator
     {
         IsJetpack = true;
 
+        if (m_BackObjectSprite != null)
+        {
+            DestroyObject(m_BackObjectSprite.gameObject);
+        }
         m_BackObjectSprite = AVUtility.ConstructSprite("Jetpack");
 
         if (m_BackObjectSprite != null)
         {
+            AddGameObjectToParent(m_BackObjectSprite.gameObject);
             m_BackObjectSprite.visible = true;
             m_BackObjectSprite.size = new Vector2(63, 94);
 
@@ -892,8 +896,6 @@ public class SpriteCharController : CharacterAnimator
         {
             return;
         }
-		
-		CheckBloodSplatter();
         
         if (dUpdate > 0)
         {
@@ -914,6 +916,8 @@ public class SpriteCharController : CharacterAnimator
 		{
 			Initialize();
 		}
+		
+		CheckBloodSplatter();
 
 		UpdateHealthBarPosition();
 		UpdateHealthBarAlpha();

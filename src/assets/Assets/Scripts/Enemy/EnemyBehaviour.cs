@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-[RequireComponent (typeof (GameObject))]
+[RequireComponent (typeof (EnemySpriteCharController))]
 public class EnemyBehaviour : MonoBehaviour
 {
     public enum BehaviourPattern
@@ -214,6 +214,7 @@ public class EnemyBehaviour : MonoBehaviour
             if(PlayerCharacterController.IsHiding() == true && EnemyCharacterController.Health > 0) 
             {
                 UpdatePattern(BehaviourPattern.Confused);
+                yield break;
             }
 
             

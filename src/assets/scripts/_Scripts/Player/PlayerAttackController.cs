@@ -287,7 +287,11 @@ public class PlayerAttackController : SpriteCharController
 					EquipmentManager.CurrentRangedWeapon,m_MotionLayerLeftArm.GetSprite(),-1);
 			}
 			if(result == false)
+			{
+				DestroyObject(m_RangedWeapon);
+				m_RangedWeapon = null;
 				return result;
+			}
 			if(Application.loadedLevelName.CompareTo("ShopScreen")==0)
 				m_RangedWeapon.SetVisible(false);
 				
@@ -302,6 +306,7 @@ public class PlayerAttackController : SpriteCharController
 			}
 			
 			AddGameObjectToParent(m_RangedWeapon.gameObject);
+			return Application.loadedLevelName.CompareTo("ShopScreen")!=0;
 		}
 		return false;
 	}
@@ -867,7 +872,8 @@ public class PlayerAttackController : SpriteCharController
 				}
 				m_SpecialWeaponEffect.visible = true;	
 				m_SpecialWeaponCollider.enabled = true;
-				m_SpecialWeaponEffect.Play();
+				if(!m_SpecialWeaponEffect.isPlaying)
+					m_SpecialWeaponEffect.Play();
 				
 				AVAudioManager.PlayLoopedSound("audio_lazer");
 				timeTillNextShoot = EquipmentManager.CurrentRangedWeapon.TimeBetweenUses;
