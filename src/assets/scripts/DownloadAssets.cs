@@ -11,6 +11,8 @@ public class DownloadAssets : MonoBehaviour
 
         Debug.Log("Yielding");
         yield return m_Download;
+        if (m_Download.error != null)
+            yield break;
      
         Debug.Log("Loading assets");
         Object[] objects = m_Download.assetBundle.LoadAll();
@@ -30,6 +32,8 @@ public class DownloadAssets : MonoBehaviour
      
         Debug.Log("Yielding");
         yield return m_Download;
+        if (m_Download.error != null)
+            yield break;
      
         Debug.Log("Loading assets");
         Object[] objects = m_Download.assetBundle.LoadAll();

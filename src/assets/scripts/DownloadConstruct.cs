@@ -18,7 +18,7 @@ public class DownloadConstruct : MonoBehaviour
         Debug.Log("yielding");
         yield return m_EnemyDownload;
 
-        if (m_EnemyDownload.isDone)
+        if (m_EnemyDownload.isDone && m_EnemyDownload.error == null)
         {
             Debug.Log("Enemy download finished");
 

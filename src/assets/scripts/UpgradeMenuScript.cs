@@ -48,8 +48,8 @@ public class UpgradeMenuScript : MonoBehaviour
 				{
 					x1 = (int)(tempVec.x - (menuCancelButton.transform.localScale.x / 2.0f)),
 					x2 = (int)(tempVec.x + (menuCancelButton.transform.localScale.x / 2.0f)),
-					y1 = (int)(tempVec.y - (menuCancelButton.transform.localScale.x / 2.0f)),
-					y2 = (int)(tempVec.y + (menuCancelButton.transform.localScale.x / 2.0f))
+					y1 = (int)(tempVec.y - (menuCancelButton.transform.localScale.y / 2.0f)),
+					y2 = (int)(tempVec.y + (menuCancelButton.transform.localScale.y / 2.0f))
 				};		 
 			
 				//get buy button info
@@ -59,8 +59,8 @@ public class UpgradeMenuScript : MonoBehaviour
 				{
 					x1 = (int)(tempVec.x - (menuBuyButton.transform.localScale.x / 2.0f)),
 					x2 = (int)(tempVec.x + (menuBuyButton.transform.localScale.x / 2.0f)),
-					y1 = (int)(tempVec.y - (menuBuyButton.transform.localScale.x / 2.0f)),
-					y2 = (int)(tempVec.y + (menuBuyButton.transform.localScale.x / 2.0f))
+					y1 = (int)(tempVec.y - (menuBuyButton.transform.localScale.y / 2.0f)),
+					y2 = (int)(tempVec.y + (menuBuyButton.transform.localScale.y / 2.0f))
 				};	 
 				
 				foreach (AceTouchInput touch in TouchInputManager.sm_Touches)

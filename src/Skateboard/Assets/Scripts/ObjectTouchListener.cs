@@ -35,8 +35,8 @@ public class ObjectTouchListener : MonoBehaviour
 			
 			rect.x1 = (int)( screenPosition.x - gameObject.transform.localScale.x / divider );
 			rect.x2 = (int)( screenPosition.x + gameObject.transform.localScale.x / divider );
-			rect.y1 = (int)( screenPosition.y - gameObject.transform.localScale.x / divider );
-			rect.y2 = (int)( screenPosition.y + gameObject.transform.localScale.x / divider );
+			rect.y1 = (int)( screenPosition.y - gameObject.transform.localScale.y / divider );
+			rect.y2 = (int)( screenPosition.y + gameObject.transform.localScale.y / divider );
 			
 			foreach( AceTouchInput touchInput in TouchInputManager.sm_Touches )
 			{

@@ -87,6 +87,7 @@ public class GUITextureMenuScript : MonoBehaviour
 				if( button.scene == "quit" )
 				{
 					Application.Quit();
+					GUILayout.EndArea();
 					return;
 				}
 				else

@@ -40,7 +40,7 @@ public class HidingPointScript : MonoBehaviour
 	
 	void OnDestroy()
 	{
-		m_TouchListener.OnTouch -= new ObjectTouch( OnTouch );
+		m_TouchListener.OnTouchDown -= new ObjectTouch( OnTouch );
 	}
 	
 	void OnDrawGizmos()

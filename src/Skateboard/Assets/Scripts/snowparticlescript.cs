@@ -43,7 +43,7 @@ public class SnowParticleScript : MonoBehaviour
 		}
 	}
 
-	void Destroy()
+	void OnDestroy()
 	{
 		Instance = null;
 	}

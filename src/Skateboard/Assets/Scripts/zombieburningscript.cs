@@ -43,7 +43,7 @@ public class ZombieBurningScript : MonoBehaviour
 		}
 	}
 
-	void Destroy()
+	void OnDestroy()
 	{
 		Instance = null;
 	}
