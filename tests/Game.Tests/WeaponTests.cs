@@ -124,7 +124,7 @@ namespace Game.Tests
 				Assert.Equal(health, enemy.Health);
 
 				// On a medium device the flames go out as well
-				typeof(QualityManager).GetField("m_DeviceQuality", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, QualityManager.MEDIUM);
+				QualityManager.SetDeviceQuality(QualityManager.QualityType.MEDIUM);
 				PlayerData.StoryAmmo[8] = 100;
 				AnimationMotionLayer body = enemy.GetComponent<FlashAnimation>().GetLayerByName("Body");
 				play.Do("hold " + Ranged + " 5");
