@@ -469,7 +469,7 @@ public class PlayerControls : MonoBehaviour
 		r.width = weaponAmmoType.texture.width;
 		r.height = weaponAmmoType.texture.height;
 		
-		float pixelRatio = (float)Screen.height / 640.0f;
+		float pixelRatio = Screen.height / 640.0f;
 		r.x *= pixelRatio;
 		r.y *= pixelRatio;
 		r.width *= pixelRatio;

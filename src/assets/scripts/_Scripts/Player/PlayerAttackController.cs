@@ -173,7 +173,7 @@ public class PlayerAttackController : SpriteCharController
 		}
 		if(m_SpecialWeaponEffect.animation == m_FlamethrowerAnimation)
 		{
-			Vector2 specialPosition = new Vector2((float)m_RangedWeapon.GetPosition().x + ((m_FacingLeft == true) ? (-m_RangedWeapon.GetSize().x * 0.75f)-285 : (m_RangedWeapon.GetSize().x * 0.75f)+285),(float)m_RangedWeapon.GetPosition().y - m_RangedWeapon.GetSize().y/2.0f-5);
+			Vector2 specialPosition = new Vector2(m_RangedWeapon.GetPosition().x + ((m_FacingLeft == true) ? (-m_RangedWeapon.GetSize().x * 0.75f)-285 : (m_RangedWeapon.GetSize().x * 0.75f)+285),m_RangedWeapon.GetPosition().y - m_RangedWeapon.GetSize().y/2.0f-5);
 			m_SpecialWeaponEffect.transform.position =new Vector3(specialPosition.x,specialPosition.y,-500); 
 			
 			m_SpecialWeaponEffect.position = new Vector2(specialPosition.x,specialPosition.y);
@@ -182,20 +182,20 @@ public class PlayerAttackController : SpriteCharController
 		
 		if(m_SpecialWeaponEffect.animation == m_IceAnimation)
 		{
-			Vector2 specialPosition = new Vector2((float)m_RangedWeapon.GetPosition().x + ((m_FacingLeft == true) ? (-m_RangedWeapon.GetSize().x * 0.75f)-250 : (m_RangedWeapon.GetSize().x * 0.75f)+210),(float)m_RangedWeapon.GetPosition().y - m_RangedWeapon.GetSize().y/2.0f+10);
+			Vector2 specialPosition = new Vector2(m_RangedWeapon.GetPosition().x + ((m_FacingLeft == true) ? (-m_RangedWeapon.GetSize().x * 0.75f)-250 : (m_RangedWeapon.GetSize().x * 0.75f)+210),m_RangedWeapon.GetPosition().y - m_RangedWeapon.GetSize().y/2.0f+10);
 			m_SpecialWeaponEffect.transform.position =new Vector3(specialPosition.x,specialPosition.y,-500); 	
 			m_SpecialWeaponEffect.position = new Vector2(specialPosition.x,specialPosition.y);
 		}
 		if(m_SpecialWeaponEffect.animation == m_SunAnimation)
 		{
-			Vector2 specialPosition = new Vector2((float)m_RangedWeapon.GetPosition().x + ((m_FacingLeft == true) ? (-m_RangedWeapon.GetSize().x * 0.75f)-200 : (m_RangedWeapon.GetSize().x * 0.75f)+195),(float)m_RangedWeapon.GetPosition().y - m_RangedWeapon.GetSize().y/2.0f+60);
+			Vector2 specialPosition = new Vector2(m_RangedWeapon.GetPosition().x + ((m_FacingLeft == true) ? (-m_RangedWeapon.GetSize().x * 0.75f)-200 : (m_RangedWeapon.GetSize().x * 0.75f)+195),m_RangedWeapon.GetPosition().y - m_RangedWeapon.GetSize().y/2.0f+60);
 			m_SpecialWeaponEffect.transform.position =new Vector3(specialPosition.x,specialPosition.y,-500); 	
 			m_SpecialWeaponEffect.position = new Vector2(specialPosition.x,specialPosition.y);
 		}
 		
 		if(m_SpecialWeaponEffect.animation == m_LightningAnimation)
 		{
-			Vector2 specialPosition = new Vector2((float)m_RangedWeapon.GetPosition().x + ((m_FacingLeft == true) ? (-m_RangedWeapon.GetSize().x * 0.75f)-220 : (m_RangedWeapon.GetSize().x * 0.75f)+230),(float)m_RangedWeapon.GetPosition().y - m_RangedWeapon.GetSize().y/2.0f+10);
+			Vector2 specialPosition = new Vector2(m_RangedWeapon.GetPosition().x + ((m_FacingLeft == true) ? (-m_RangedWeapon.GetSize().x * 0.75f)-220 : (m_RangedWeapon.GetSize().x * 0.75f)+230),m_RangedWeapon.GetPosition().y - m_RangedWeapon.GetSize().y/2.0f+10);
 			m_SpecialWeaponEffect.transform.position =new Vector3(specialPosition.x,specialPosition.y,-500); 	
 			m_SpecialWeaponEffect.position = new Vector2(specialPosition.x,specialPosition.y);
 		}
@@ -562,7 +562,7 @@ public class PlayerAttackController : SpriteCharController
 			m_MeleeWeaponScript.Hide();
 		
 		
-		if((bool)m_PowerfistEffect)
+		if(m_PowerfistEffect)
 		{
 			m_PowerfistEffect.visible = false;
 			m_PowerfistEffect.Stop();
@@ -913,9 +913,9 @@ public class PlayerAttackController : SpriteCharController
 		}
 		// Lets create the sprite in C#! We have shortened the draw calls needed by using a sprite atlas,
 		// and by creating sprites, we can collide with them!
-		Vector2 position = new Vector2((float)m_RangedWeapon.GetPosition().x  +
+		Vector2 position = new Vector2(m_RangedWeapon.GetPosition().x  +
 			((m_FacingLeft == true) ? (-m_RangedWeapon.GetSize().x * 0.75f): (m_RangedWeapon.GetSize().x * 0.75f)), 
-			(float)m_RangedWeapon.GetPosition().y - m_RangedWeapon.GetSize().y/2.0f);
+			m_RangedWeapon.GetPosition().y - m_RangedWeapon.GetSize().y/2.0f);
 		Vector2 velocity = new Vector2();
 				
 		// Nice positioning trick
@@ -1113,9 +1113,9 @@ public class PlayerAttackController : SpriteCharController
 
 			projectile.RotationVelocity = m_FacingLeft ? 720 : -720;
 			Vector2 velocity  = new Vector2((m_FacingLeft == true) ? (-1000) : (1000),
-				(float)0);
+				0);
 			Vector2 acceleration = new Vector2(0,
-				(float)0);
+				0);
 
 			float throwOffsetX =(m_FacingLeft ? -80 : 80); 
 			if(IsMoving)
@@ -1153,9 +1153,9 @@ public class PlayerAttackController : SpriteCharController
 
 			projectile.RotationVelocity = m_FacingLeft ? 360 : -360;
 			Vector2 velocity  = new Vector2((m_FacingLeft == true) ? -UnityEngine.Random.Range(700,600) : UnityEngine.Random.Range(600,700),
-				(float)UnityEngine.Random.Range(300,400));
+				UnityEngine.Random.Range(300,400));
 			Vector2 acceleration = new Vector2(0,
-				(float)-1000);
+				-1000);
 
 			float throwOffsetX =(m_FacingLeft ? -80 : 80); 
 			if(IsMoving)
@@ -1176,8 +1176,8 @@ public class PlayerAttackController : SpriteCharController
 		ProjectileScript projectile = missile.AddComponent(typeof(ProjectileScript)) as ProjectileScript;
 		
 		// Glad we dont need 3 more sprites to calculate the locations accurately by the player motions now
-		Vector2 position = new Vector2((float)m_RangedWeapon.GetPosition().x +((m_FacingLeft == true) ? (-m_RangedWeapon.GetSize().x * 0.75f): (m_RangedWeapon.GetSize().x * 0.75f) ), 
-			(float)m_RangedWeapon.GetPosition().y - m_RangedWeapon.GetSize().y/2.0f);
+		Vector2 position = new Vector2(m_RangedWeapon.GetPosition().x +((m_FacingLeft == true) ? (-m_RangedWeapon.GetSize().x * 0.75f): (m_RangedWeapon.GetSize().x * 0.75f) ), 
+			m_RangedWeapon.GetPosition().y - m_RangedWeapon.GetSize().y/2.0f);
 		projectile.AddExplosion(0.0f);
 		projectile.DestroyTimer = 3.0f;
 		
@@ -1188,9 +1188,9 @@ public class PlayerAttackController : SpriteCharController
 		projectile.Explosion.BlastRadius = m_MeleeFistColliderSizeMod;
 		
 		Vector2 velocity  = new Vector2((m_FacingLeft == true) ? -200 : 200,
-			(float)0);
+			0);
 		Vector2 acceleration = new Vector2((m_FacingLeft == true) ? -3000 : 3000,
-			(float)0);
+			0);
 		
 		projectile.Initialize(this.Container as OTSpriteAtlasCocos2D,
 			6,new Vector2(position.x ,position.y-10),(m_FacingLeft?90:-90),
@@ -1209,8 +1209,8 @@ public class PlayerAttackController : SpriteCharController
 		ProjectileScript projectile = skull.AddComponent(typeof(ProjectileScript)) as ProjectileScript;
 		
 		// Glad we dont need 3 more sprites to calculate the locations accurately by the player motions now
-		Vector2 position = new Vector2((float)m_RangedWeapon.GetPosition().x +((m_FacingLeft == true) ? (-m_RangedWeapon.GetSize().x * 0.75f): (m_RangedWeapon.GetSize().x * 0.75f) ), 
-			(float)m_RangedWeapon.GetPosition().y - m_RangedWeapon.GetSize().y/2.0f);
+		Vector2 position = new Vector2(m_RangedWeapon.GetPosition().x +((m_FacingLeft == true) ? (-m_RangedWeapon.GetSize().x * 0.75f): (m_RangedWeapon.GetSize().x * 0.75f) ), 
+			m_RangedWeapon.GetPosition().y - m_RangedWeapon.GetSize().y/2.0f);
 		projectile.DestroyTimer = 3.0f;
 		
 		// Max alive time
@@ -1219,9 +1219,9 @@ public class PlayerAttackController : SpriteCharController
 		projectile.MaxDistance = BaseKnockbackDistance;
 		
 		Vector2 velocity  = new Vector2((m_FacingLeft == true) ? -100 : 100,
-			(float)0);
+			0);
 		Vector2 acceleration = new Vector2((m_FacingLeft == true) ? -2000 : 2000,
-			(float)0);
+			0);
 		
 		projectile.Initialize(this.Container as OTSpriteAtlasCocos2D,
 			6,new Vector2(position.x ,position.y+10),0,
