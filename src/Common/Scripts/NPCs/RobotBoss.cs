@@ -81,7 +81,7 @@ public class RobotBoss : JAnimation
 		SetFrameBounds(1, 1);
 
 		// Setup fist
-		m_RobotFist = OT.CreateObject(OTObjectType.Sprite).GetComponent<OTSprite>() as OTSprite;
+		m_RobotFist = OT.CreateObject(OTObjectType.Sprite).GetComponent<OTSprite>();
 		m_RobotFist.spriteContainer = m_Container;
 		m_RobotFist.frameIndex = 4;
 		m_RobotFist.size = new Vector2(65.0f, 96.0f); 
@@ -89,13 +89,13 @@ public class RobotBoss : JAnimation
 		m_RobotFist.tag = "rbf";
 
 		// Setup fist
-		m_RobotFistFlame = OT.CreateObject(OTObjectType.Sprite).GetComponent<OTSprite>() as OTSprite;
+		m_RobotFistFlame = OT.CreateObject(OTObjectType.Sprite).GetComponent<OTSprite>();
 		m_RobotFistFlame.spriteContainer = m_Container;
 		m_RobotFistFlame.frameIndex = 23;
 		m_RobotFistFlame.transform.position = new Vector3(90.0f, 0.0f, 0.0f);
 		
 		// Setup shadow
-		m_Shadow = OT.CreateObject(OTObjectType.Sprite).GetComponent<OTSprite>() as OTSprite;
+		m_Shadow = OT.CreateObject(OTObjectType.Sprite).GetComponent<OTSprite>();
 		m_Shadow.spriteContainer = m_Container;
 		m_Shadow.frameIndex = 17;
 		m_Shadow.size = new Vector2(373, 64);
@@ -359,7 +359,7 @@ public class RobotBoss : JAnimation
 
 		if(m_FistCollider == null)
 		{
-			m_FistCollider = m_RobotFist.GetComponent<BoxCollider>() as BoxCollider;
+			m_FistCollider = m_RobotFist.GetComponent<BoxCollider>();
 			if(m_FistCollider != null)
 				m_FistCollider.size = new Vector3(1.0f, 1.0f, 10000.0f);
 		}

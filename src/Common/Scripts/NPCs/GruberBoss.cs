@@ -78,7 +78,7 @@ public class GruberBoss : JAnimation
 
 	private float MaxCurtainYOffset = 100f;
 
-	private float m_CurtainSpeed = 100f;
+	private float m_CurtainSpeed = BarLiftSpeed;
 
 	public Texture2D m_FadeTexture;
 
@@ -116,7 +116,7 @@ public class GruberBoss : JAnimation
 
 	protected override void Start()
 	{
-		m_HeightMultiplier = (float)Screen.height / 640f;
+		m_HeightMultiplier = Screen.height / 640f;
 		m_BlackTex = new Texture2D(1, 1);
 		if (m_BlackTex != null)
 		{
@@ -136,15 +136,15 @@ public class GruberBoss : JAnimation
 		m_TextStyleSmall.font = AVFontManager.GetFont("Poplar", "White", 50);
 		m_TextStyleSmall.normal.textColor = new Color(0.9254902f, 0.87058824f, 0.7411765f, 0f);
 		m_TextStyleSmall.wordWrap = true;
-		m_Transform = base.transform;
+		m_Transform = transform;
 		SetFrameBounds(1, 9, false);
 		Offset = new Vector2(-250f, 225f);
-		base.transform.position = new Vector3(1280f, -15f, 0f);
+		transform.position = new Vector3(1280f, -15f, 0f);
 		StartCoroutine("OpeningBehaviour");
 		m_CurrentRoutineString = "OpeningBehaviour";
 		m_Health = EnemyData.GetEnemyStats(EnemyData.EnemyType.Grubber).health;
 		Debug.Log("m_Health: " + m_Health);
-		generator = (Object.FindObjectOfType(typeof(EnemyGenerator)) as EnemyGenerator);
+		generator = FindObjectOfType(typeof(EnemyGenerator)) as EnemyGenerator;
 		UpdateHealthBarAmounts(m_Health, m_Health);
 		CheckHealthBarSprites();
 		txt_CutSceneTitle = "The End of Grubber";
@@ -158,12 +158,12 @@ public class GruberBoss : JAnimation
 		{
 			GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), m_FadeTexture);
 			GUI.DrawTexture(new Rect(0f, 0f, Screen.width, m_CurtainYOffset), m_BlackTex);
-			GUI.DrawTexture(new Rect(0f, (float)Screen.height - m_CurtainYOffset, Screen.width, m_CurtainYOffset), m_BlackTex);
-			GUI.Label(new Rect(5f, 5 + Screen.height / 7, Screen.width, Screen.height - Screen.height / 7 * 2), txt_CutSceneTitle, m_TextStyle);
-			GUI.Label(new Rect(5f, 5 + Screen.height / 7 * 2, Screen.width, Screen.height - Screen.height / 7 * 2), txt_CutSceneMainText, m_TextStyleSmall);
-			if (m_Timer >= 8f)
+			GUI.DrawTexture(new Rect(0f, Screen.height - m_CurtainYOffset, Screen.width, m_CurtainYOffset), m_BlackTex);
+			GUI.Label(new Rect(5f, 5 + Screen.height / ScreenDivisionToCover, Screen.width, Screen.height - Screen.height / ScreenDivisionToCover * 2), txt_CutSceneTitle, m_TextStyle);
+			GUI.Label(new Rect(5f, 5 + Screen.height / ScreenDivisionToCover * 2, Screen.width, Screen.height - Screen.height / ScreenDivisionToCover * 2), txt_CutSceneMainText, m_TextStyleSmall);
+			if (m_Timer >= MinTime)
 			{
-				GUI.Label(new Rect(5f, Screen.height - Screen.height / 7 + Screen.height / 7 / 4, Screen.width, Screen.height / 7), "The End ?...", m_TextStyleSmall);
+				GUI.Label(new Rect(5f, Screen.height - Screen.height / ScreenDivisionToCover + Screen.height / ScreenDivisionToCover / 4, Screen.width, Screen.height / ScreenDivisionToCover), "The End ?...", m_TextStyleSmall);
 			}
 		}
 	}
@@ -184,7 +184,7 @@ public class GruberBoss : JAnimation
 		{
 			m_HasContinued = true;
 			m_TextTimer = 0f;
-			LevelExitScript levelExitScript = Object.FindObjectOfType(typeof(LevelExitScript)) as LevelExitScript;
+			LevelExitScript levelExitScript = FindObjectOfType(typeof(LevelExitScript)) as LevelExitScript;
 			levelExitScript.transform.position = PlayerSpriteCharController.PLAYER.transform.position;
 		}
 	}
@@ -206,12 +206,12 @@ public class GruberBoss : JAnimation
 			{
 				if (m_TitleAlpha > 0f)
 				{
-					m_TitleAlpha -= 1f * Time.deltaTime;
+					m_TitleAlpha -= AlphaFadeSpeed * Time.deltaTime;
 					m_TextStyle.normal.textColor = GetTitleColour(m_TitleAlpha);
 				}
 				if (m_TextAlpha > 0f)
 				{
-					m_TextAlpha -= 1f * Time.deltaTime;
+					m_TextAlpha -= AlphaFadeSpeed * Time.deltaTime;
 					m_TextStyleSmall.normal.textColor = new Color(0.9254902f, 0.87058824f, 0.7411765f, m_TextAlpha);
 				}
 				if (m_FadeTexture != null)
@@ -222,14 +222,14 @@ public class GruberBoss : JAnimation
 			}
 			else
 			{
-				if (m_TextTimer >= 1f && m_TitleAlpha < 1f)
+				if (m_TextTimer >= TimeUntilTitleAppears && m_TitleAlpha < 1f)
 				{
-					m_TitleAlpha += 1f * Time.deltaTime;
+					m_TitleAlpha += AlphaFadeSpeed * Time.deltaTime;
 					m_TextStyle.normal.textColor = GetTitleColour(m_TitleAlpha);
 				}
-				if (m_TextTimer >= 3f && m_TextAlpha < 1f)
+				if (m_TextTimer >= TimeUntilTextAppears && m_TextAlpha < 1f)
 				{
-					m_TextAlpha += 1f * Time.deltaTime;
+					m_TextAlpha += AlphaFadeSpeed * Time.deltaTime;
 					m_TextStyleSmall.normal.textColor = new Color(0.9254902f, 0.87058824f, 0.7411765f, m_TextAlpha);
 				}
 				if (m_FadeTexture != null)
@@ -239,7 +239,7 @@ public class GruberBoss : JAnimation
 				}
 			}
 			m_Timer += Time.deltaTime;
-			if (m_Timer >= 8f && Input.touchCount > 0)
+			if (m_Timer >= MinTime && Input.touchCount > 0)
 			{
 				OnContinue();
 			}
@@ -255,7 +255,7 @@ public class GruberBoss : JAnimation
 		}
 		if (player == null)
 		{
-			player = (Object.FindObjectOfType(typeof(PlayerSpriteCharController)) as PlayerSpriteCharController);
+			player = FindObjectOfType(typeof(PlayerSpriteCharController)) as PlayerSpriteCharController;
 			player.SetJetpack();
 		}
 		if (IsFacingLeft())
@@ -264,7 +264,7 @@ public class GruberBoss : JAnimation
 			{
 				MissileSprite.flipHorizontal = true;
 			}
-			MissileSprite.transform.position += new Vector3(0f - MissileSpeed * Time.deltaTime, 0f, 0f);
+			MissileSprite.transform.position += new Vector3(-MissileSpeed * Time.deltaTime, 0f, 0f);
 		}
 		else
 		{
@@ -276,8 +276,7 @@ public class GruberBoss : JAnimation
 		}
 		if (!m_InBehaviour && m_Health > 0f)
 		{
-			int num = Random.Range(0, 10);
-			switch (num)
+			switch (Random.Range(0, 10))
 			{
 			case 0:
 				StartCoroutine("FromLeftBehaviour");
@@ -343,7 +342,7 @@ public class GruberBoss : JAnimation
 		{
 			m_HealthBarSpriteVolume = AVUtility.ConstructSprite("health_Blank");
 			m_HealthBarSpriteVolume.gameObject.name = "HealthBar (Volume)";
-			m_HealthBarSpriteVolume.size = new Vector2(160f, 16f);
+			m_HealthBarSpriteVolume.size = new Vector2(m_HealthBarWidth, m_HealthBarHeight);
 			m_HealthBarSpriteVolume.depth = m_HealthBarSpriteBack.depth - 1;
 			m_HealthBarSpriteVolume.tintColor = new Color(0f, 0.3f, 0f, 1f);
 			m_HealthBarSpriteVolume.position = new Vector2(-10000f, -10000f);
@@ -353,7 +352,7 @@ public class GruberBoss : JAnimation
 		{
 			m_HealthBarSpriteHighlight = AVUtility.ConstructSprite("health_Blank");
 			m_HealthBarSpriteHighlight.gameObject.name = "HealthBar (Highlight)";
-			m_HealthBarSpriteHighlight.size = new Vector2(160f, 4f);
+			m_HealthBarSpriteHighlight.size = new Vector2(m_HealthBarWidth, 4f);
 			m_HealthBarSpriteHighlight.depth = m_HealthBarSpriteVolume.depth - 1;
 			m_HealthBarSpriteHighlight.alpha = 0.42f;
 			m_HealthBarSpriteHighlight.position = new Vector2(-10000f, -10000f);
@@ -369,11 +368,11 @@ public class GruberBoss : JAnimation
 			{
 				if (m_Transform == null)
 				{
-					m_Transform = base.transform;
+					m_Transform = transform;
 				}
-				m_HealthBarSpriteVolume.position = new Vector2(m_Transform.position.x - (160f - m_HealthBarGreenSize) / 2f, m_Transform.position.y + 140f);
-				m_HealthBarSpriteBack.position = new Vector2(m_Transform.position.x, m_Transform.position.y + 140f);
-				m_HealthBarSpriteHighlight.position = new Vector2(m_Transform.position.x, m_Transform.position.y + 140f + 2f);
+				m_HealthBarSpriteVolume.position = new Vector2(m_Transform.position.x - (m_HealthBarWidth - m_HealthBarGreenSize) / 2f, m_Transform.position.y + m_HealthBarYOffset);
+				m_HealthBarSpriteBack.position = new Vector2(m_Transform.position.x, m_Transform.position.y + m_HealthBarYOffset);
+				m_HealthBarSpriteHighlight.position = new Vector2(m_Transform.position.x, m_Transform.position.y + m_HealthBarYOffset + 2f);
 			}
 			else
 			{
@@ -415,13 +414,13 @@ public class GruberBoss : JAnimation
 	{
 		if (IsHealthValid())
 		{
-			float num = 160f / MaxHealth * Health;
-			if (num > 160f)
+			float greenSize = m_HealthBarWidth / MaxHealth * Health;
+			if (greenSize > m_HealthBarWidth)
 			{
-				num = 160f;
+				greenSize = m_HealthBarWidth;
 			}
-			m_HealthBarGreenSize = num;
-			m_HealthBarSpriteVolume.size = new Vector2(num, 16f);
+			m_HealthBarGreenSize = greenSize;
+			m_HealthBarSpriteVolume.size = new Vector2(greenSize, m_HealthBarHeight);
 			if (100f / MaxHealth * Health < 30f)
 			{
 				if (m_HealthBarColour)
@@ -465,15 +464,15 @@ public class GruberBoss : JAnimation
 		SetFrameBounds(1, 9, true);
 		yield return new WaitForSeconds(2f);
 		FaceLeft();
-		while (base.transform.position.x > 750f)
+		while (transform.position.x > 750f)
 		{
-			base.transform.position += new Vector3(0f - m_MoveSpeed * Time.deltaTime, 0f, 0f);
+			transform.position += new Vector3(-m_MoveSpeed * Time.deltaTime, 0f, 0f);
 			yield return new WaitForEndOfFrame();
 		}
 		yield return new WaitForSeconds(3f);
-		while (base.transform.position.x < 890f)
+		while (transform.position.x < 890f)
 		{
-			base.transform.position += new Vector3(m_MoveSpeed * Time.deltaTime, 0f, 0f);
+			transform.position += new Vector3(m_MoveSpeed * Time.deltaTime, 0f, 0f);
 			yield return new WaitForEndOfFrame();
 		}
 		yield return new WaitForSeconds(1f);
@@ -494,27 +493,26 @@ public class GruberBoss : JAnimation
 			yield return new WaitForEndOfFrame();
 		}
 		SetFrameBounds(1, 9, true);
-		while (base.transform.position.y < 900f)
+		while (transform.position.y < 900f)
 		{
 			flying = true;
-			base.transform.position += new Vector3(0f - m_MoveSpeed * Time.deltaTime / 2f, m_MoveSpeed * Time.deltaTime, 0f);
+			transform.position += new Vector3(-m_MoveSpeed * Time.deltaTime / 2f, m_MoveSpeed * Time.deltaTime, 0f);
 			yield return new WaitForEndOfFrame();
 		}
 		flying = false;
 		m_InBehaviour = false;
-		yield break;
 	}
 
 	private IEnumerator FromLeftBehaviour()
 	{
 		m_InBehaviour = true;
-		base.transform.position = new Vector3(-500f, -10f, 0f);
+		transform.position = new Vector3(-500f, -10f, 0f);
 		SpawnEnemies();
 		yield return new WaitForSeconds(8f);
 		FaceRight();
-		while (base.transform.position.x < 80f)
+		while (transform.position.x < 80f)
 		{
-			base.transform.position += new Vector3(m_MoveSpeed * Time.deltaTime, 0f, 0f);
+			transform.position += new Vector3(m_MoveSpeed * Time.deltaTime, 0f, 0f);
 			yield return new WaitForEndOfFrame();
 		}
 		yield return new WaitForSeconds(m_SecondsToWaitBetweenTheBossFlyingInAndHimStartingToShootYou);
@@ -545,27 +543,26 @@ public class GruberBoss : JAnimation
 			yield return new WaitForEndOfFrame();
 		}
 		SetFrameBounds(1, 9, true);
-		while (base.transform.position.y < 900f)
+		while (transform.position.y < 900f)
 		{
 			flying = true;
-			base.transform.position += new Vector3(m_MoveSpeed * Time.deltaTime / 2f, m_MoveSpeed * Time.deltaTime, 0f);
+			transform.position += new Vector3(m_MoveSpeed * Time.deltaTime / 2f, m_MoveSpeed * Time.deltaTime, 0f);
 			yield return new WaitForEndOfFrame();
 		}
 		flying = false;
 		m_InBehaviour = false;
-		yield break;
 	}
 
 	private IEnumerator FromRightBehaviour()
 	{
 		m_InBehaviour = true;
-		base.transform.position = new Vector3(1280f, -10f, 0f);
+		transform.position = new Vector3(1280f, -10f, 0f);
 		SpawnEnemies();
 		yield return new WaitForSeconds(8f);
 		FaceLeft();
-		while (base.transform.position.x > 890f)
+		while (transform.position.x > 890f)
 		{
-			base.transform.position += new Vector3(0f - m_MoveSpeed * Time.deltaTime, 0f, 0f);
+			transform.position += new Vector3(-m_MoveSpeed * Time.deltaTime, 0f, 0f);
 			yield return new WaitForEndOfFrame();
 		}
 		yield return new WaitForSeconds(m_SecondsToWaitBetweenTheBossFlyingInAndHimStartingToShootYou);
@@ -596,27 +593,26 @@ public class GruberBoss : JAnimation
 			yield return new WaitForEndOfFrame();
 		}
 		SetFrameBounds(1, 9, true);
-		while (base.transform.position.y < 900f)
+		while (transform.position.y < 900f)
 		{
 			flying = true;
-			base.transform.position += new Vector3(0f - m_MoveSpeed * Time.deltaTime / 2f, m_MoveSpeed * Time.deltaTime, 0f);
+			transform.position += new Vector3(-m_MoveSpeed * Time.deltaTime / 2f, m_MoveSpeed * Time.deltaTime, 0f);
 			yield return new WaitForEndOfFrame();
 		}
 		flying = false;
 		m_InBehaviour = false;
-		yield break;
 	}
 
 	private IEnumerator DeathBehaviour()
 	{
 		m_InBehaviour = true;
 		SetFrameBounds(1, 9, true);
-		while (base.transform.position.y < 700f)
+		while (transform.position.y < 700f)
 		{
-			base.transform.position += new Vector3(IsFacingLeft() ? (m_MoveSpeed * Time.deltaTime / 2f) : (0f - m_MoveSpeed * Time.deltaTime / 2f), m_MoveSpeed * Time.deltaTime, 0f);
+			transform.position += new Vector3(IsFacingLeft() ? (m_MoveSpeed * Time.deltaTime / 2f) : (-m_MoveSpeed * Time.deltaTime / 2f), m_MoveSpeed * Time.deltaTime, 0f);
 			yield return new WaitForEndOfFrame();
 		}
-		base.transform.position = new Vector3(-800f, 200f, 0f);
+		transform.position = new Vector3(-800f, 200f, 0f);
 		FaceRight();
 		while (player.transform.position.x > 460f)
 		{
@@ -628,21 +624,21 @@ public class GruberBoss : JAnimation
 			player.MoveRight();
 			yield return new WaitForEndOfFrame();
 		}
-		while (base.transform.position.y > 0f)
+		while (transform.position.y > 0f)
 		{
-			base.transform.position += new Vector3(m_MoveSpeed * Time.deltaTime, (0f - m_MoveSpeed) * Time.deltaTime / 5f, 0f);
+			transform.position += new Vector3(m_MoveSpeed * Time.deltaTime, -m_MoveSpeed * Time.deltaTime / 5f, 0f);
 			yield return new WaitForEndOfFrame();
 		}
 		PlayerSpriteCharController.PLAYER.SetRangedWeapon(EquipmentManager.RangedWeapons[13], true);
 		InitEnding();
 		while (true)
 		{
-			if (base.transform.position.y < -100f)
+			if (transform.position.y < -100f)
 			{
 				PlayerSpriteCharController.PLAYER.m_IsCutscene = true;
 				PlayerSpriteCharController.PLAYER.MoveRight();
 			}
-			base.transform.position += new Vector3(m_MoveSpeed * Time.deltaTime, (0f - m_MoveSpeed) * Time.deltaTime / 5f, 0f);
+			transform.position += new Vector3(m_MoveSpeed * Time.deltaTime, -m_MoveSpeed * Time.deltaTime / 5f, 0f);
 			yield return new WaitForEndOfFrame();
 		}
 	}
@@ -662,7 +658,7 @@ public class GruberBoss : JAnimation
 			break;
 		case "prp":
 			TakeDamage(EquipmentManager.CurrentRangedWeapon.Damage);
-			Object.DestroyObject(other.gameObject);
+			DestroyObject(other.gameObject);
 			break;
 		case "Bullet":
 			TakeDamage(EquipmentManager.CurrentRangedWeapon.Damage);
@@ -672,14 +668,14 @@ public class GruberBoss : JAnimation
 			break;
 		case "pep":
 		{
-			ProjectileScript component = other.GetComponent<ProjectileScript>();
-			if (component != null)
+			ProjectileScript projectile = other.GetComponent<ProjectileScript>();
+			if (projectile != null)
 			{
-				component.Destroy(true);
+				projectile.Destroy(true);
 				break;
 			}
 			Debug.LogWarning("EnemySpriteCharController: OnTriggerEnter() - * Explosive projectile script not found *");
-			Object.DestroyObject(other.gameObject);
+			DestroyObject(other.gameObject);
 			break;
 		}
 		case "pex":
@@ -711,7 +707,7 @@ public class GruberBoss : JAnimation
 			ShowHealthBar();
 			if (BloodParticleScript.Instance != null)
 			{
-				BloodParticleScript.Instance.EmitAtPosition(base.transform.position);
+				BloodParticleScript.Instance.EmitAtPosition(transform.position);
 			}
 			SetFrameBounds(19, 27, true);
 			SetFrameBounds(1, 9, false);
@@ -722,10 +718,10 @@ public class GruberBoss : JAnimation
 				PlayerData.MoneyAccumulated += EnemyData.GetEnemyStats(EnemyData.EnemyType.Grubber).money;
 				StopCoroutine(m_CurrentRoutineString);
 				StartCoroutine(DeathBehaviour());
-				base.collider.enabled = false;
+				collider.enabled = false;
 				SetFrameBounds(28, 36, true);
 				SetFrameBounds(34, 36, false);
-				base.Looping = true;
+				Looping = true;
 				MissileSprite.position = new Vector2(-10000f, -10000f);
 				PlayerData.ShopReturnFlag = true;
 				PlayerData.StoryLevel = -2;
