@@ -94,8 +94,8 @@ public class InAppPurchaseMenu : MonoBehaviour
 		// Use this for initialization
 		void Start ()
 		{
-			m_WidthDivider = 960f / (float)Screen.width;
-			m_HeightDivider = 640f / (float)Screen.height;
+			m_WidthDivider = 960f / Screen.width;
+			m_HeightDivider = 640f / Screen.height;
 	
 			m_PlayerControls = FindObjectOfType (typeof(PlayerControls)) as PlayerControls;
 	

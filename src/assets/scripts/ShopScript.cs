@@ -134,8 +134,8 @@ public class ShopScript : MonoBehaviour
     {
         if (!m_MenuActive && !PlayerData.DrawingInAppPurchases)
         {
-            float y = Screen.height / (float)640;
-            float x = Screen.width / (float)960;
+            float y = Screen.height / 640f;
+            float x = Screen.width / 960f;
             if (GUI.Button(new Rect(Screen.width / 2 - (160 * x) + (30 * y), Screen.height - (64 * y) - (50 * y), 180 * x, 64 * y), "EXIT SHOP", m_ButtonStyle))
             {
                 LevelExitScript exit = (LevelExitScript)FindObjectOfType(typeof(LevelExitScript));
