@@ -789,7 +789,7 @@ public class PauseScreen : MonoBehaviour
 					{
 						m_TickerIndex = 1;
 						m_CoinsCounter = PlayerData.MoneyAccumulated;
-						m_CounterUpdateTimer = 0 - 0.2f;
+						m_CounterUpdateTimer = -0.2f;
 						return;
 					}
 				}
@@ -816,7 +816,7 @@ public class PauseScreen : MonoBehaviour
 					{
 						m_TickerIndex = 2;
 						m_KillsCounter = PlayerData.KillsAccumulated;
-						m_CounterUpdateTimer = 0 - 0.2f;
+						m_CounterUpdateTimer = -0.2f;
 						return;
 					}
 				}
@@ -836,7 +836,7 @@ public class PauseScreen : MonoBehaviour
 						if( m_TimeCounter >= PlayerData.TimeTakenInLevel )
 						{
 							AVAudioManager.PlaySound("audio_button_sound");
-							m_CounterUpdateTimer = 0 - 0.2f;
+							m_CounterUpdateTimer = -0.2f;
 						}
 					}
 					else
