@@ -15,7 +15,7 @@ public class BackgroundScaleScript : MonoBehaviour
             yield return new WaitForEndOfFrame();
         }
 
-        float scaleX = (float)Screen.width / 960.0f;
+        float scaleX = Screen.width / 960.0f;
         if(scaleX < 1.0f)
         {
             scaleX = 1.0f;
