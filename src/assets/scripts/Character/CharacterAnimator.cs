@@ -41,7 +41,7 @@ public class CharacterAnimator : MonoBehaviour
 
     protected void FindFramesets()
     {
-        if((FlashAnimation)m_FlashAnimation == null)
+        if(m_FlashAnimation == null)
         {
             m_FlashAnimation = GetComponent(typeof(FlashAnimation)) as FlashAnimation;
         }
@@ -85,11 +85,11 @@ public class CharacterAnimator : MonoBehaviour
 
     protected void FindAnimationLayers()
     {
-        if((FlashAnimation)m_FlashAnimation == null)
+        if(m_FlashAnimation == null)
         {
             m_FlashAnimation = GetComponent(typeof(FlashAnimation)) as FlashAnimation;
         }
-        if((FlashAnimation)m_FlashAnimation != null)
+        if(m_FlashAnimation != null)
         {
             if(m_MotionLayerBody == null)
             {
@@ -132,7 +132,7 @@ public class CharacterAnimator : MonoBehaviour
 
     public void SetAnimationIdle()
     {
-        if((FlashAnimation)m_FlashAnimation != null)
+        if(m_FlashAnimation != null)
         {
             m_FlashAnimation.SetFrameset(m_FramesetIdle, m_MotionLayerHead, false);
             m_FlashAnimation.SetFrameset(m_FramesetIdle, m_MotionLayerHelmet, false);
@@ -155,7 +155,7 @@ public class CharacterAnimator : MonoBehaviour
 
 	public void SetAnimationIdleSurfing()
 	{
-		if((FlashAnimation)m_FlashAnimation != null)
+		if(m_FlashAnimation != null)
 		{
 			m_FlashAnimation.SetFrameset(m_FramesetIdle, m_MotionLayerHead, false);
 			m_FlashAnimation.SetFrameset(m_FramesetIdle, m_MotionLayerHelmet, false);

@@ -258,7 +258,7 @@ public class SpriteCharController : CharacterAnimator
 		if(m_QuestionMark != null)
 		{		
 			m_QuestionMark.gameObject.SetActiveRecursively(true);
-			m_QuestionMark.Appear(new Vector3(transform.position.x - FloatHeight, transform.position.y + m_HealthBarWidth, -1000.0f));
+			m_QuestionMark.Appear(new Vector3(transform.position.x - 10.0f, transform.position.y + 100.0f, -1000.0f));
 		}
 	}
 	
@@ -859,7 +859,7 @@ public class SpriteCharController : CharacterAnimator
 						if (IsJetpack && m_JetpackFlame != null)
 						{
 							m_JetpackFlame.transform.position = new Vector3(m_MotionLayerBody.transform.position.x + (m_FacingLeft ? 40.0f : -40.0f),
-													                         m_MotionLayerBody.transform.position.y - m_IceVariance,
+													                         m_MotionLayerBody.transform.position.y - 50.0f,
 													                         animationController.GetParentDepth() + 10);
 						}
 
@@ -1024,14 +1024,14 @@ public class SpriteCharController : CharacterAnimator
 				else 
 				{
                     FloatOffset -= FloatSpeed * Time.deltaTime;
-                    if (FloatOffset <= -10.0f) 
+                    if (FloatOffset <= -FloatHeight) 
 					{
-						FloatOffset = -10.0f;
+						FloatOffset = -FloatHeight;
 						FloatingUp = true;
 					} 
 					else 
 					{
-						characterController.Move (new Vector3 (0.0f, -20.0f * Time.deltaTime, 0.0f));
+						characterController.Move (new Vector3 (0.0f, -FloatSpeed * Time.deltaTime, 0.0f));
 					}
 				}
 			}
@@ -1053,15 +1053,14 @@ public class SpriteCharController : CharacterAnimator
 		{
 			if (IsSurfing) 
 			{
-				SnowParticleScript.Emit(transform.position - new Vector3(0.0f, m_HealthBarWidth, 0.0f));
+				SnowParticleScript.Emit(transform.position - new Vector3(0.0f, 100.0f, 0.0f));
                 if (Health > 0)
                 {
                     float yDisplacement = PlayerSpriteCharController.PLAYER.transform.position.x - characterController.transform.position.x;
-                    float dif = PlayerSpriteCharController.PLAYER.transform.position.y + yDisplacement / 8.0f;
-                    float one = characterController.transform.position.y;
-                    float three = dif;
+                    float targetY = PlayerSpriteCharController.PLAYER.transform.position.y + yDisplacement / 8.0f;
+                    float currentY = characterController.transform.position.y;
                     MovementVector.y = 0.0f;
-					characterController.transform.position = new Vector3 (characterController.transform.position.x, (one + three) / 2.0f, characterController.transform.position.z);
+					characterController.transform.position = new Vector3 (characterController.transform.position.x, (currentY + targetY) / 2.0f, characterController.transform.position.z);
 				}
 			} 
 
@@ -1174,7 +1173,7 @@ public class SpriteCharController : CharacterAnimator
 		}
 		else
 		{
-			KnockbackVelocity = new Vector2(-1000.0f * amount, kickUp);
+			KnockbackVelocity = new Vector2(-BaseKnockbackDistance * amount, kickUp);
 		}
 	}
 	
@@ -1187,13 +1186,13 @@ public class SpriteCharController : CharacterAnimator
 				KnockbackVelocity.y = 0.0f;
 			}
 
-			float distanceToZero = Mathf.Abs (0.0f - KnockbackVelocity.x);
+			float distanceToZero = Mathf.Abs (KnockbackVelocity.x);
 
 			float xDecrement = KnockbackVelocity.x < 0.0f ? (KnockbackDecrement.x * Time.deltaTime) : (-KnockbackDecrement.x * Time.deltaTime);
 
 			if (Mathf.Abs (xDecrement) > distanceToZero)
 			{
-				xDecrement = 0.0f - KnockbackVelocity.x;
+				xDecrement = -KnockbackVelocity.x;
 			}
 
 			KnockbackVelocity += new Vector2(xDecrement,

@@ -1109,7 +1109,7 @@ public class PlayerAttackController : SpriteCharController
 			// Max alive time?
 			projectile.MaxAliveTime = 15.0f;
 			
-			projectile.MaxDistance = BaseKnockbackDistance;
+			projectile.MaxDistance = 1000.0f;
 
 			projectile.RotationVelocity = m_FacingLeft ? 720 : -720;
 			Vector2 velocity  = new Vector2((m_FacingLeft == true) ? (-1000) : (1000),
@@ -1184,7 +1184,7 @@ public class PlayerAttackController : SpriteCharController
 		// Max alive time
 		projectile.MaxAliveTime = 15.0f;
 		
-		projectile.MaxDistance = BaseKnockbackDistance;
+		projectile.MaxDistance = 1000.0f;
 		projectile.Explosion.BlastRadius = m_MeleeFistColliderSizeMod;
 		
 		Vector2 velocity  = new Vector2((m_FacingLeft == true) ? -200 : 200,
@@ -1216,7 +1216,7 @@ public class PlayerAttackController : SpriteCharController
 		// Max alive time
 		projectile.MaxAliveTime = 15.0f;
 		
-		projectile.MaxDistance = BaseKnockbackDistance;
+		projectile.MaxDistance = 1000.0f;
 		
 		Vector2 velocity  = new Vector2((m_FacingLeft == true) ? -100 : 100,
 			0);
