@@ -1189,12 +1189,12 @@ public class EnemySpriteCharController : SpriteCharController
 			    if (PlayerSpriteCharController.PLAYER.transform.position.x < transform.position.x)
 			    {
 			        KnockbackVelocity = new Vector2(
-			            (BaseKnockbackDistance)*EquipmentManager.CurrentMeleeWeapon.Knockback, 500*EquipmentManager.CurrentMeleeWeapon.Knockback);
+			            BaseKnockbackDistance*EquipmentManager.CurrentMeleeWeapon.Knockback, 500*EquipmentManager.CurrentMeleeWeapon.Knockback);
 			    }
 			    else
 			    {
 			        KnockbackVelocity = new Vector2(
-			            -1000f*EquipmentManager.CurrentMeleeWeapon.Knockback,
+			            -BaseKnockbackDistance*EquipmentManager.CurrentMeleeWeapon.Knockback,
 			            500*EquipmentManager.CurrentMeleeWeapon.Knockback);
 			    }
 			}
@@ -1220,12 +1220,12 @@ public class EnemySpriteCharController : SpriteCharController
 			        if (PlayerSpriteCharController.PLAYER.transform.position.x < transform.position.x)
 			        {
 			            KnockbackVelocity = new Vector2(
-			                (BaseKnockbackDistance) * EquipmentManager.CurrentRangedWeapon.Knockback,
+			                BaseKnockbackDistance * EquipmentManager.CurrentRangedWeapon.Knockback,
 			                500 * EquipmentManager.CurrentRangedWeapon.Knockback);
 			        }
 			        else
 			        {
-			            KnockbackVelocity = new Vector2(-1000f * EquipmentManager.CurrentRangedWeapon.Knockback,
+			            KnockbackVelocity = new Vector2(-BaseKnockbackDistance * EquipmentManager.CurrentRangedWeapon.Knockback,
 			                500 * EquipmentManager.CurrentRangedWeapon.Knockback);
 			        }
 				}
@@ -1248,13 +1248,13 @@ public class EnemySpriteCharController : SpriteCharController
                     if (PlayerSpriteCharController.PLAYER.transform.position.x < transform.position.x)
                     {
                         KnockbackVelocity = new Vector2(
-                            (BaseKnockbackDistance) * EquipmentManager.CurrentRangedWeapon.Knockback,
+                            BaseKnockbackDistance * EquipmentManager.CurrentRangedWeapon.Knockback,
                             500 * EquipmentManager.CurrentRangedWeapon.Knockback);
                     }
                     else
                     {
                         KnockbackVelocity = new Vector2(
-                            -1000f * EquipmentManager.CurrentRangedWeapon.Knockback,
+                            -BaseKnockbackDistance * EquipmentManager.CurrentRangedWeapon.Knockback,
                             500 * EquipmentManager.CurrentRangedWeapon.Knockback);
                     }
                 }
@@ -1283,11 +1283,11 @@ public class EnemySpriteCharController : SpriteCharController
                 // set knock back value
                 if (PlayerSpriteCharController.PLAYER.transform.position.x < transform.position.x)
                 {
-                    characterController.Move(new Vector3((BaseKnockbackDistance) * EquipmentManager.CurrentRangedWeapon.Knockback, 0, 0));
+                    characterController.Move(new Vector3(BaseKnockbackDistance * EquipmentManager.CurrentRangedWeapon.Knockback, 0, 0));
                 }
                 else
                 {
-                    characterController.Move(new Vector3(-1000f * EquipmentManager.CurrentRangedWeapon.Knockback, 0, 0));
+                    characterController.Move(new Vector3(-BaseKnockbackDistance * EquipmentManager.CurrentRangedWeapon.Knockback, 0, 0));
                 }
             }
 
