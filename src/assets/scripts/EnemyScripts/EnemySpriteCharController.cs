@@ -274,7 +274,7 @@ public class EnemySpriteCharController : SpriteCharController
 
 	public void SetParachute()
 	{
-		SetBackObject(58);
+		SetBackObject((int)SpriteSheetLookUp.Parachute);
 		IsParachuting = true;
 	}
 
