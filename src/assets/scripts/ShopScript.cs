@@ -72,7 +72,7 @@ public class ShopScript : MonoBehaviour
         m_CameraFade = (CameraFade)Camera.main.GetComponent(typeof(CameraFade));
         m_CameraFade.SetScreenOverlayColor(Color.black);
 
-        m_ButtonStyle.font = AVFontManager.GetFont("Poplar", "White", EmptyBoxFrameIndex);
+        m_ButtonStyle.font = AVFontManager.GetFont("Poplar", "White", 42);
 
         m_BuyButtonTexture = AVUtility.LoadTextureFromResources("controls_Buy");
         m_EquipButtonTexture = AVUtility.LoadTextureFromResources("controls_Equip");
@@ -260,8 +260,7 @@ public class ShopScript : MonoBehaviour
 
         if (m_CurrentUpgrade < m_UpgradeOrder.Length)
         {
-            int temp = m_UpgradeOrder[m_CurrentUpgrade];
-            if (temp == -1)
+            if (m_UpgradeOrder[m_CurrentUpgrade] == -1)
             {
                 box.visible = false;
             }
@@ -347,12 +346,12 @@ public class ShopScript : MonoBehaviour
 
                 if (m_UpgradeSelected.Type == UpgradeManager.UpgradeType.STAT_LIFE)
                 {
-                    price.text = (m_UpgradeSelected.Purchased) ? "BOUGHT" : AVUtility.PriceStringFromInt(m_UpgradeSelected.Price * (PlayerData.LivesBought + 1)).ToString();
+                    price.text = (m_UpgradeSelected.Purchased) ? "BOUGHT" : AVUtility.PriceStringFromInt(m_UpgradeSelected.Price * (PlayerData.LivesBought + 1));
                 }
 
                 if (m_UpgradeSelected.Type == UpgradeManager.UpgradeType.STAT_HORN)
                 {
-                    price.text = (m_UpgradeSelected.Purchased) ? "BOUGHT" : AVUtility.PriceStringFromInt(m_UpgradeSelected.Price * (PlayerData.HornsBought + 1)).ToString();
+                    price.text = (m_UpgradeSelected.Purchased) ? "BOUGHT" : AVUtility.PriceStringFromInt(m_UpgradeSelected.Price * (PlayerData.HornsBought + 1));
                 }
 
                 price.name = "Text: " + price.text;
@@ -457,12 +456,12 @@ public class ShopScript : MonoBehaviour
 
                 if (m_UpgradeSelected.Type == UpgradeManager.UpgradeType.STAT_LIFE)
                 {
-                    m_UpgradeMenuPrice.text = AVUtility.PriceStringFromInt(m_UpgradeSelected.Price * (PlayerData.LivesBought + 1)).ToString();
+                    m_UpgradeMenuPrice.text = AVUtility.PriceStringFromInt(m_UpgradeSelected.Price * (PlayerData.LivesBought + 1));
                 }
 
                 if (m_UpgradeSelected.Type == UpgradeManager.UpgradeType.STAT_HORN)
                 {
-                    m_UpgradeMenuPrice.text = AVUtility.PriceStringFromInt(m_UpgradeSelected.Price * (PlayerData.HornsBought + 1)).ToString();
+                    m_UpgradeMenuPrice.text = AVUtility.PriceStringFromInt(m_UpgradeSelected.Price * (PlayerData.HornsBought + 1));
                 }
 
                 if (m_UpgradeSelected.Type == UpgradeManager.UpgradeType.STAT_HEALTH)
