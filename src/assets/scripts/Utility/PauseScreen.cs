@@ -858,22 +858,22 @@ public class PauseScreen : MonoBehaviour
        	
 		GUI.DrawTexture(new Rect(0,m_GameOverPanelAYPos,m_GameOverPanelASize.x,m_GameOverPanelASize.y),m_GameOverPanelA);
  		GUI.DrawTexture(new Rect(0,m_GameOverPanelBYPos,m_GameOverPanelBSize.x,m_GameOverPanelBSize.y),m_GameOverPanelB);
-		GUI.Label(new Rect(GameOverCurrentX,GameOverSpeed*m_HeightMultiplier,Screen.width,m_GameOverSize.y),"Completed " + m_LevelName,m_LevelFinishedStageStyle);
+		GUI.Label(new Rect(GameOverCurrentX,10*m_HeightMultiplier,Screen.width,m_GameOverSize.y),"Completed " + m_LevelName,m_LevelFinishedStageStyle);
 		
 		if( GameOverCurrentX >= GameOverEndX )
 		{
 			GUI.DrawTexture(new Rect(60*m_WidthMultiplier,108*m_HeightMultiplier,486*m_WidthMultiplier,314*m_HeightMultiplier),m_LevelEndPanelTex);
 			
 			GUI.DrawTexture(new Rect(107*m_WidthMultiplier,156*m_HeightMultiplier,39*m_WidthMultiplier,42*m_HeightMultiplier),m_MoneyIcon);
-			GUI.Label(new Rect(107*m_WidthMultiplier + 45*m_WidthMultiplier + GameOverSpeed*m_WidthMultiplier,146*m_HeightMultiplier,Screen.width,Screen.height),"Coins:",m_LevelFinishedStatStyle);
+			GUI.Label(new Rect(107*m_WidthMultiplier + 45*m_WidthMultiplier + 10*m_WidthMultiplier,146*m_HeightMultiplier,Screen.width,Screen.height),"Coins:",m_LevelFinishedStatStyle);
  		 	GUI.Label(new Rect(20*m_WidthMultiplier,148*m_HeightMultiplier,486*m_WidthMultiplier,314*m_HeightMultiplier),m_CoinsCounter.ToString(),m_LevelFinishedStatTextStyle);
 		
 			GUI.DrawTexture(new Rect(107*m_WidthMultiplier,245*m_HeightMultiplier,44*m_WidthMultiplier,59*m_HeightMultiplier),m_SkullIcon);
-			GUI.Label(new Rect(107*m_WidthMultiplier + 45*m_WidthMultiplier + GameOverSpeed*m_WidthMultiplier,240*m_HeightMultiplier,Screen.width,Screen.height),"Kills:",m_LevelFinishedStatStyle);
+			GUI.Label(new Rect(107*m_WidthMultiplier + 45*m_WidthMultiplier + 10*m_WidthMultiplier,240*m_HeightMultiplier,Screen.width,Screen.height),"Kills:",m_LevelFinishedStatStyle);
  		 	GUI.Label(new Rect(20*m_WidthMultiplier,238*m_HeightMultiplier,486*m_WidthMultiplier,314*m_HeightMultiplier),m_KillsCounter.ToString(),m_LevelFinishedStatTextStyle);
 					
 			GUI.DrawTexture(new Rect(107*m_WidthMultiplier,339*m_HeightMultiplier,34*m_WidthMultiplier,45*m_HeightMultiplier),m_TimeIcon);
-			GUI.Label(new Rect(107*m_WidthMultiplier + 45*m_WidthMultiplier + GameOverSpeed*m_WidthMultiplier,329*m_HeightMultiplier,Screen.width,Screen.height),"Time:",m_LevelFinishedStatStyle);
+			GUI.Label(new Rect(107*m_WidthMultiplier + 45*m_WidthMultiplier + 10*m_WidthMultiplier,329*m_HeightMultiplier,Screen.width,Screen.height),"Time:",m_LevelFinishedStatStyle);
  		 	GUI.Label(new Rect(20*m_WidthMultiplier,328*m_HeightMultiplier,486*m_WidthMultiplier,314*m_HeightMultiplier),AVUtility.TimeStringFromFloat(m_TimeCounter),m_LevelFinishedStatTextStyle);
 		
 			GUI.DrawTexture(new Rect(70*m_WidthMultiplier,m_ScoreTickerPositionY,474*m_WidthMultiplier,122*m_HeightMultiplier),m_ScoreTickerTex);

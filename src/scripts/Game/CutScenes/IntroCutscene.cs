@@ -123,7 +123,7 @@ public class IntroCutscene : MonoBehaviour
 		// Wait for the skull to have thrown
 		while (  m_IceSkullSprite.position.y > -100 && m_IceSkullSprite.position.y < 700 )
 		{
-			if( m_IceSkullSprite.position.x > FistSpeed )
+			if( m_IceSkullSprite.position.x > 500 )
 			{
 				break;
 			}
@@ -142,7 +142,7 @@ public class IntroCutscene : MonoBehaviour
 
 			yield return new WaitForEndOfFrame();
 		}
-		m_EnemyA = SpawnGenerator.SpawnCutsceneEnemy( new Vector3( CameraSpeed, -30 ), EnemyData.EnemyType.SoldierHuman );
+		m_EnemyA = SpawnGenerator.SpawnCutsceneEnemy( new Vector3( 800, -30 ), EnemyData.EnemyType.SoldierHuman );
 		m_EnemyA.MoveLeft();
 
 		while (camView.position.x < 500.0f)
@@ -265,7 +265,7 @@ public class IntroCutscene : MonoBehaviour
 			}
 
 			// If we are going off the side of the screen, just stop
-			if( m_IceSkullSprite.position.x > FistSpeed )
+			if( m_IceSkullSprite.position.x > 500 )
 			{
 				break;
 			}
