@@ -151,7 +151,7 @@ public class EnemyBehaviour : MonoBehaviour
 
             EnemyCharacterController.SetIdle();
 
-            yield return new WaitForSeconds(Random.Range(0.0f, 0.1f));
+            yield return new WaitForSeconds(Random.Range(ResetMinTime, ResetMaxTime));
         }
         else
         {
@@ -159,7 +159,7 @@ public class EnemyBehaviour : MonoBehaviour
 
             EnemyCharacterController.SetIdle();
 
-            yield return new WaitForSeconds(Random.Range(0.0f, 0.1f));
+            yield return new WaitForSeconds(Random.Range(ResetMinTime, ResetMaxTime));
         }
 
     }
@@ -228,7 +228,7 @@ public class EnemyBehaviour : MonoBehaviour
 		        if(Mathf.Abs(this.PlayerCharacterController.transform.position.x - this.transform.position.x) < AttackRange)
 		        {
                     EnemyCharacterController.SetIdle();
-                    yield return new WaitForSeconds(0.1f);
+                    yield return new WaitForSeconds(EnemyAttackDelay);
 
 			        EnemyCharacterController.MeleeAttack();
                 }
@@ -333,7 +333,7 @@ public class EnemyBehaviour : MonoBehaviour
         {
             xPosition = Random.Range(-xBounds, xBounds);
 
-            while(xPosition >= -200 && xPosition <= DistanceFromScreenBeforeResetting)
+            while(xPosition >= -DistanceFromScreenBeforeResetting && xPosition <= DistanceFromScreenBeforeResetting)
             {
                 xPosition = Random.Range(-xBounds, xBounds);
             }
@@ -548,7 +548,7 @@ public class EnemyBehaviour : MonoBehaviour
 
 		Vector3 ScreenPoint = Camera.main.WorldToScreenPoint(EnemyCharacterController.transform.position);
 		
-		if(ScreenPoint.x < -200 || ScreenPoint.x > Screen.width + DistanceFromScreenBeforeResetting)
+		if(ScreenPoint.x < -DistanceFromScreenBeforeResetting || ScreenPoint.x > Screen.width + DistanceFromScreenBeforeResetting)
 		{
 			m_TimeOffscreen += Time.deltaTime;
 
