@@ -92,7 +92,7 @@ public class PauseScreen : MonoBehaviour
 	private float[] m_CutsceneYPercentages = {0,0.32f,0.7f};
 	private int m_CutscenePositionIndex = 0;
 	private float m_CutsceneScrollSpeed = 400;
-	private float m_CutsceneScrollTimer = 7;
+	private float m_CutsceneScrollTimer = TimeBetweenCutsceneScrolls;
 	private float m_CutsceneTimer = 0;
 	private const float TimeBetweenCutsceneScrolls = 7;
 	private float m_CutsceneWidthMultiplier = 1f;
