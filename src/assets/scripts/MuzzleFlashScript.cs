@@ -9,16 +9,16 @@ public class MuzzleFlashScript : MonoBehaviour
 	private float m_Decrement = 0.0f;
 	
 	private OTSprite m_MuzzleFlashSprite;
-	private Material newMat;
+	private Material m_FlashMaterial;
 	
 	public void Initialize()
 	{
 		m_MuzzleFlashSprite = AVUtility.ConstructSprite(Container, FrameIndex);
 		
-		newMat = new Material(Shader.Find("Mobile/Particles/Alpha Blended"));
-		newMat.SetTexture("_MainTex", Container.texture);
+		m_FlashMaterial = new Material(Shader.Find("Mobile/Particles/Alpha Blended"));
+		m_FlashMaterial.SetTexture("_MainTex", Container.texture);
 		
-		m_MuzzleFlashSprite.material = newMat;
+		m_MuzzleFlashSprite.material = m_FlashMaterial;
 		m_MuzzleFlashSprite.visible = false;
 		
 		m_MuzzleFlashSprite.gameObject.name = "Muzzle flash sprite";
@@ -54,7 +54,7 @@ public class MuzzleFlashScript : MonoBehaviour
 			{
 				m_AliveTime -= Time.deltaTime;
 				
-				m_MuzzleFlashSprite.material = newMat;
+				m_MuzzleFlashSprite.material = m_FlashMaterial;
 				m_MuzzleFlashSprite.material.SetTexture("_MainTex", Container.texture);
 				
 				m_MuzzleFlashSprite.size *= m_Decrement;
